@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public delegate void AdMobKeywordsServiceSuccessDelegate(string keywords);
+public delegate void AdMobKeywordsServiceFailureDelegate(string message);

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public delegate void FBTemplateServiceSuccessDelegate(string template);
+public delegate void FBTemplateServiceFailureDelegate(string message);

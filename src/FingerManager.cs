@@ -1,0 +1,30 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Relays touch phases as SendMessage calls to every script on this GameObject; receivers take a
+/// Touch and need not exist.
+/// </summary>
+public class FingerManager : MonoBehaviour
+	{	
+	void FixedUpdate(){
+		//Cycle through each finger and if present, dispatch changes to fingerBegin, fingerMove, fingerEnd methods
+		foreach (Touch fingerCheck in Input.touches){
+			// Stationary and other phases send nothing.
+			switch (fingerCheck.phase){
+				case TouchPhase.Began:
+					SendMessage("FingerBegin", fingerCheck, SendMessageOptions.DontRequireReceiver);
+					break;
+				case TouchPhase.Moved:
+					SendMessage("FingerMove", fingerCheck, SendMessageOptions.DontRequireReceiver);
+					break;
+				// Cancelled touches share FingerEnd, so receivers cannot tell a lift from a
+				// cancel.
+				case TouchPhase.Ended:
+				case TouchPhase.Canceled:
+					SendMessage("FingerEnd", fingerCheck, SendMessageOptions.DontRequireReceiver);
+					break;
+			}
+		}
+	}
+}

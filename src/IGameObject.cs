@@ -1,0 +1,7 @@
+using UnityEngine;
+
+internal interface IGameObject {
+	void create(LinkedSpriteManager spriteManager, Vector3 position);
+	void drawLayer();
+	void remove();
+}

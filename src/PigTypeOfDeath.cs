@@ -1,0 +1,5 @@
+public enum PigTypeOfDeath {
+	FellRavine,
+	FellFire,
+	Forced
+}

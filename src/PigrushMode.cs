@@ -1,0 +1,10 @@
+public enum PigrushMode {
+	Normal,
+	Halloween,
+	Easter,
+	Reigndeer,
+	Pixel,
+	Arctic,
+	Ninja,
+	Desert
+}

@@ -1,0 +1,11 @@
+public enum ServiceRequest {
+	ScoreGet,
+	ScorePost,
+	BeesGet,
+	Twitter,
+	FBTemplateGet,
+	ScoreSubmitMultiplayer,
+	AdMobKeywords,
+	Metrics,
+	
+}

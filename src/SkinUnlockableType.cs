@@ -1,0 +1,6 @@
+public enum SkinUnlockableType {
+	Free,
+	Score,
+	IAP,
+	ScoreOrIAP
+}

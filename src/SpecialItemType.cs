@@ -1,0 +1,6 @@
+public enum SpecialItemType {
+	Antifire,
+	Wings,
+	FatPig,
+	Heart
+}

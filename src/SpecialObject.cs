@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum SpecialEffect {
+	OrbitOnce	
+}
+
+public delegate void SpecialFinishedDelegate ();

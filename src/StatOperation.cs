@@ -1,0 +1,9 @@
+public enum StatOperation {
+	add,
+	subtract,
+	greater,
+	minor,
+	set,
+	greaterorequal,
+	minororequal
+}

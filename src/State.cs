@@ -1,0 +1,7 @@
+public enum State {
+	Pause,
+	Playing,
+	GameOver,
+	Loading,
+	Continue
+}

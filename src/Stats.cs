@@ -1,0 +1,22 @@
+public enum Stats {
+	gamesPlayed,
+	bestScore,
+	worstScore,
+	totalPlayTime,
+	timesJumped,
+	highestLevel,
+	fireHatsCollected,
+	fellRavine,
+	landedFire,
+	longestPlayTime,
+	shortestPlayTime,
+	lastPlayTime,
+	fireHatsUsed,
+	mostAirTime,
+	beesHit,
+	cumulativeScore,
+	bigPigsCollected,
+	wingsCollected,
+	livesCollected,
+	livesUsed
+}

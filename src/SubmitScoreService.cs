@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public delegate void SubmitScoreSuccessDelegate();
+public delegate void SubmitScoreFailureDelegate(string message);
