@@ -49,7 +49,7 @@ public class GameModeManager : MonoBehaviour {
 
 		// The skin table is chosen by GameManager.GameMode; every key read below is cast directly,
 		// so a missing entry fails at the cast or parse rather than falling back.
-		Hashtable gameSkin = (Hashtable)SkinSelector.Skins[GameManager.GameMode];
+		Hashtable gameSkin = (Hashtable)SkinSelector.Skins[(int)GameManager.GameMode];
 		string skySkinId = "sky";
 		string skinFolder = gameSkin["folder"] + "/";
 		string musicFile = (string)gameSkin["music"];

@@ -234,9 +234,8 @@ public class GameUI : BaseGameUI
         }
         GUI.skin = guiSkin;
         State gameState = GameManager.GameState;
-        // State.None is the paused state here, so the score HUD stays visible behind the pause
-        // buttons.
-        if (gameState == State.Playing || gameState == State.None)
+        // The score HUD stays visible behind the pause buttons.
+        if (gameState == State.Playing || gameState == State.Pause)
         {
             GUI.Box(new Rect(15f, 10f, 83f, 49f), bg_bestscore);
             GUI.Box(new Rect(372f, 10f, 98f, 44f), bg_score);
@@ -253,7 +252,7 @@ public class GameUI : BaseGameUI
                 gameManager.SendMessage("OnPauseGameButton", SendMessageOptions.DontRequireReceiver);
             });
         }
-        if (gameState == State.None)
+        if (gameState == State.Pause)
         {
             if (GUI.Button(new Rect(141f, 84f, 193f, 77f), bt_continue))
             {
@@ -278,7 +277,7 @@ public class GameUI : BaseGameUI
             }
             // The tutorial button shows only in regular mode and only when not already in the
             // tutorial.
-            if (!gameManager.isTutorial && GameManager.GameMode == GameMode.Regular && GUI.Button(new Rect(141f, 260f, 185f, 52f), bt_play_tutorial))
+            if (!gameManager.isTutorial && GameManager.GameMode == PigrushMode.Normal && GUI.Button(new Rect(141f, 260f, 185f, 52f), bt_play_tutorial))
             {
                 disableUI();
                 showLoading();
@@ -340,7 +339,7 @@ public class GameUI : BaseGameUI
             {
                 text = Strings.JUMPY_FELL_FIRE;
             }
-            else if (gameManager.mainCharacter.typeOfDeath == PigTypeOfDeath.FellHole)
+            else if (gameManager.mainCharacter.typeOfDeath == PigTypeOfDeath.FellRavine)
             {
                 text = "Jumpy Fell into a Ravine!";
             }

@@ -8,7 +8,7 @@ public class MainSpriteManager : LinkedSpriteManager {
 	
 	protected override void Awake () {
 		
-		Hashtable gameSkin = (Hashtable)SkinSelector.Skins[GameManager.GameMode];
+		Hashtable gameSkin = (Hashtable)SkinSelector.Skins[(int)GameManager.GameMode];
 		
 		// A copy of the skin atlas is used so it can be destroyed in OnDestroy without touching
 		// the loaded asset.

@@ -177,6 +177,7 @@ public class SkinSelector : BaseUI {
 							showLoading();
 							
 							if(Configuration.isDevice()) {
+								AndroidNativeInterface.PurchaseItemCall(IAPId);
 							}
 						}
 					});
