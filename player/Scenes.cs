@@ -99,16 +99,16 @@ public static class Scenes
 		cs.camera = camera.transform;
 		cs.light = light.transform;
 
-		// The pig's collider sits low in it: its bottom is 1.3 below the pig's position, so a pig
-		// standing on a floor is 2.3 above the floor's position.
+		// The pig's collider reaches low under it: its bottom is 1.3 below the pig's position, so a
+		// pig standing on a floor is 2.3 above the floor's position; its top is the sprite's top.
 		GameObject pig = new GameObject("pig");
 		pig.tag = "character";
 		pig.transform.position = new Vector3(0, 3, 0);
 		pig.AddComponent(typeof(Rigidbody));
 		BoxCollider box = (BoxCollider)pig.AddComponent(typeof(BoxCollider));
-		box.center = new Vector3(0, -0.8f, 0);
+		box.center = new Vector3(0, -0.45f, 0);
 		// Deep in z, so a pig grown inside a floor is pushed out upwards, not sideways.
-		box.size = new Vector3(1, 1, 10);
+		box.size = new Vector3(1, 1.7f, 10);
 		MainCharacter character = (MainCharacter)pig.AddComponent(typeof(MainCharacter));
 		character.rebirthHaloPrefab = Prefab("halo", typeof(Renderer));
 		character.rebirthParticlePrefab = Prefab("rebirthParticles", typeof(ParticleEmitter));

@@ -13,6 +13,7 @@ public class Bird : MonoBehaviour {
 	
 	// Set up here, not in Start: LevelManagerNormal calls reposition in the frame it adds the bird.
 	void Awake() {
+		gameObject.name = "bird";
 		mySM = ((GameObject)GameObject.Find("ManagerObject")).GetComponent(typeof(LinkedSpriteManager)) as LinkedSpriteManager;
 		target = ((GameObject)GameObject.Find("pig")).transform;
 		

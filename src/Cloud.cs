@@ -11,6 +11,7 @@ public class Cloud : MonoBehaviour {
 	
 	// Set up here, not in Start: LevelManagerNormal calls reposition in the frame it adds the cloud.
 	void Awake() {
+		gameObject.name = "cloud";
 		mySM = ((GameObject)GameObject.Find("ManagerObject")).GetComponent(typeof(LinkedSpriteManager)) as LinkedSpriteManager;
 		target = ((GameObject)GameObject.Find("pig")).transform;
 		
