@@ -53,7 +53,9 @@ public static class Scenes
 	{
 		Add("MainMenu", typeof(MainMenuUI), typeof(StoreUI), typeof(CheatCodeManager));
 		GameObject sound = Add("SoundManager", typeof(GeneralSoundManager));
-		((SoundManager)sound.GetComponent(typeof(SoundManager))).target = sound;
+		SoundManager music = (SoundManager)sound.GetComponent(typeof(SoundManager));
+		music.target = sound;
+		music.in_game_music_1 = (AudioClip)Resources.Load("Music/music_normal", typeof(AudioClip));
 		Camera2D();
 	}
 

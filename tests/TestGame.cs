@@ -26,6 +26,7 @@ public sealed class TestGame : IDisposable
 	public TestGame(string seedJson = null, bool withServer = true)
 	{
 		EngineHost.Reset();
+		EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		UnityEngine.Random.seed = 7;
 		// Static state a new process would start without.
 		foreach (var (type, field) in new[] { (typeof(SkinSelector), "_Skins"), (typeof(BeesManager), "Bees"),
