@@ -203,7 +203,7 @@ public class TapJoy{
 	} 
 
 	public bool canSpendHearts(int heartsToSpend) {
-		if ((totalHearts + awardedHearts) >= (spentHearts + heartsToSpend)) {
+		if (totalHearts >= heartsToSpend) {
 			return true;
 		}
 		return false;
