@@ -75,7 +75,7 @@ public class BeesManager : MonoBehaviour {
 	
 	/// <summary>
 	/// Each read returns the current points and then raises the multiplier: 100, 200, 300, 400,
-	/// 500, then 600; the next read resets to 1 and returns 100.
+	/// 500; the next read resets to 1 and returns 100.
 	/// </summary>
 	public static int clusteredBeePoints {
 		get {

@@ -107,7 +107,7 @@ public class ScoreManager : MonoBehaviour {
 	
 	public void addSpecialPoints(int value) {
 		specialPointsFrom = specialPoints;
-		specialPointsTo = specialPoints + value;
+		specialPointsTo = (addingSpecialPoints ? specialPointsTo : specialPoints) + value;
 		smoothVel = 0.1f;
 		addingSpecialPoints = true;
 	}

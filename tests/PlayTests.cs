@@ -311,7 +311,7 @@ public class PlayTests
 		Assert.Equal("dead", shown[1].sprite.CurrentAnimation);
 		Assert.Equal("alive", shown[2].sprite.CurrentAnimation);
 		game.Run(50);
-		Assert.InRange(SpecialPoints, 201, 300);
+		Assert.Equal(300, SpecialPoints);
 	}
 
 	[Fact]
