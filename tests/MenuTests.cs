@@ -86,7 +86,8 @@ public class MenuTests
 		Assert.False(game.Shows("DEBUG MODE"));
 		Cheat(game, 2);
 		Assert.True(Configuration.isDebugging);
-		Assert.Equal(Configuration.DebugLogString, Configuration.DebugString);
+		Assert.EndsWith("CHEAT: 1\ncheat code: 1\ncheat code: 2\n", Configuration.DebugString); // the game's own log
+		Assert.True(game.Shows(Configuration.DebugString));
 		Cheat(game, 4); // no such code
 		Assert.True(Configuration.isDebugging);
 		Cheat(game, 3); // with debugging on it only turns it off

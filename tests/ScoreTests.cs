@@ -110,7 +110,7 @@ public class ScoreTests
 		try
 		{
 			game.Click("shareScore");
-			Assert.Contains("heyzapbridge: checkin(\"I just scored " + score + " in Pig Rush. Think you can beat it?\")", NativeOutput(() => game.Click("submitHeyzap")));
+			Assert.Contains("heyzapbridge: checkin(\"" + Strings.HEYZAP_POST_SCORE.Replace("{SCORE}", score.ToString()) + "\")", NativeOutput(() => game.Click("submitHeyzap")));
 			game.Click("submitFacebook");
 			WaitUntil(game, () => game.Log.Any(l => l.StartsWith("template: ")));
 			Assert.Contains("template: I scored " + score.ToString("N0", System.Globalization.CultureInfo.InvariantCulture) + " points! Can you beat me?", game.Log);
@@ -174,7 +174,7 @@ public class ScoreTests
 		game.Click(282, 65);
 		game.Wait(1);
 		Assert.True(game.Shows("cid") && game.Shows("none") && game.Shows("3."));
-		game.StopServer();
+		EngineHost.Reachability = NetworkReachability.NotReachable; // fails as on a device, the server running
 		game.Click(204, 65);
 		game.Wait(1);
 		Assert.True(game.Find("bt_ok")?.InWindow == true && !game.Shows("bob"));
@@ -182,8 +182,14 @@ public class ScoreTests
 		game.Click("bt_menu");
 		game.WaitFor(ViewManager.MAIN_MENU);
 
+		EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		game.Click("bt_hscore");
 		game.WaitFor(ViewManager.HIGH_SCORE);
+		game.Click(423, 296);
+		game.Wait(1);
+		game.Click(204, 65);
+		game.Wait(1);
+		Assert.True(game.Shows("bob"));
 		game.Key(KeyCode.Escape);
 		game.WaitFor(ViewManager.MAIN_MENU);
 	}

@@ -1,4 +1,5 @@
-// Stand-in of the Unity engine: WWW and WWWForm, doing the real HTTP request (blocking, done at once).
+// Stand-in of the Unity engine: WWW and WWWForm, doing the real HTTP request (blocking, done at once;
+// failing without a request while EngineHost.Reachability is NotReachable).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -50,6 +51,7 @@ namespace UnityEngine
 			this.url = url;
 			try
 			{
+				if (EngineHost.Reachability == NetworkReachability.NotReachable) throw new HttpRequestException("Network not reachable");
 				HttpRequestMessage req = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url);
 				if (postData != null)
 				{
