@@ -94,7 +94,8 @@ public static class Scenes
 	{
 		GameObject camera = Add("MainCamera", typeof(Camera));
 		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(2.3f, 2.8f, -10f);
+		// Nearer than CameraScript.maxCameraZ (-7), so the camera draws back as the pig rises.
+		camera.transform.position = new Vector3(2.3f, 2.8f, -5f);
 		GameObject light = Add("light", typeof(Light));
 		light.transform.position = new Vector3(0, 4.8f, -5f);
 		CameraScriptNormal cs = (CameraScriptNormal)camera.AddComponent(typeof(CameraScriptNormal));
@@ -109,8 +110,7 @@ public static class Scenes
 		pig.AddComponent(typeof(Rigidbody));
 		BoxCollider box = (BoxCollider)pig.AddComponent(typeof(BoxCollider));
 		box.center = new Vector3(0, -0.45f, 0);
-		// Deep in z, so a pig grown inside a floor is pushed out upwards, not sideways.
-		box.size = new Vector3(1, 1.7f, 10);
+		box.size = new Vector3(1, 1.7f, 1);
 		MainCharacter character = (MainCharacter)pig.AddComponent(typeof(MainCharacter));
 		character.rebirthHaloPrefab = Prefab("halo", typeof(Renderer));
 		character.rebirthParticlePrefab = Prefab("rebirthParticles", typeof(ParticleEmitter));

@@ -58,6 +58,7 @@ public class Bee : SpriteObject
 	public void setPosition(Vector3 pos)
 	{
 		position = pos;
+		sprite.drawLayer = SpriteLayer.drawLayerOf(pos.z);
 		transform();
 		isHit = false;
 		sprite.PlayAnim("alive");

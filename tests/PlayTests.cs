@@ -41,7 +41,7 @@ public class PlayTests
 			|| x + pig.transform.localScale.x / 2 < Right(here))
 			return false;
 		float target = Left(next) + Math.Min(1f, next.transform.localScale.x / 2) - x;
-		float v = 9.8f * target / (2 * Math.Max(pig.rigidbody.velocity.x, 1f)) + 0.5f;
+		float v = 9.8f * target / (2 * (pig.rigidbody.velocity.x < 1 ? 1 : Math.Max(pig.rigidbody.velocity.x, pig.maxSpeed))) + 0.5f;
 		EngineHost.Click(240, 320 - Math.Min(v * v * 144 / 19.6f + (float)Field(pig, "collisionLevel"), 310));
 		return true;
 	}
@@ -99,18 +99,25 @@ public class PlayTests
 		// A tap low on the screen does nothing; a tap higher jumps; one more in the air jumps again, forward.
 		Tap(game, 300);
 		Assert.True(pig.grounded);
+		Transform camera = GameObject.Find("MainCamera").transform;
+		float groundZ = camera.position.z;
 		Tap(game, 200);
 		Assert.True(pig.rigidbody.velocity.y > 3);
 		Assert.Equal(MainCharacter.Jump, SpriteOf(pig.gameObject).CurrentAnimation);
 		game.Run(10);
 		Vector3 v = pig.rigidbody.velocity;
 		Tap(game, 200);
-		Near(v.x + 2, pig.rigidbody.velocity.x);
+		Near(v.x + 2, pig.rigidbody.velocity.x, 0.45f); // and at most one running push
 		Near(v.y + 4 - 0.4f, pig.rigidbody.velocity.y, 0.3f);
-		// Score by distance; the camera follows.
+		// The camera draws back as the pig rises; score by distance; the camera follows.
+		Assert.True(camera.position.z < groundZ - 0.5f);
 		game.Run(30);
 		Assert.Equal(((int)(pig.transform.position.x * 10) * 10).ToString(), game.Gui.Single(r => r.Rect.x == 382 && r.Kind == "Label").Text);
-		Near(pig.transform.position.x + 2.3f, GameObject.Find("MainCamera").transform.position.x);
+		Near(pig.transform.position.x + 2.3f, camera.position.x);
+		// Landed, the pig comes back from the double jump's speed to its level's.
+		Assert.True(RunUntil(game, () => pig.grounded, 100));
+		game.Run(10);
+		Near(pig.maxSpeed, pig.rigidbody.velocity.x, 0.5f);
 		// Level 1's end platform leads to level 2, which is signed "2", and then to 3, which deletes level 1.
 		GameObject[] level1 = (GameObject[])game.Manager.levelManager.levels[0];
 		Assert.NotNull(Field(level1[5].GetComponent(typeof(Platform)), "sign"));
@@ -181,6 +188,16 @@ public class PlayTests
 		// Signs: level 9's end platform announces level 10 in two digits.
 		Assert.Null(Field(((GameObject[])levels.levels[7])[5].GetComponent(typeof(Platform)), "number2"));
 		Assert.NotNull(Field(((GameObject[])levels.levels[8])[5].GetComponent(typeof(Platform)), "number2"));
+		// Back in play, the moving platforms leave their placed position for their other bound.
+		var movers = All<Platform>().Where(p => (bool)Field(p, "hasMovementX") || (bool)Field(p, "hasMovementY"))
+			.Select(p => (p, p.transform.position)).ToList();
+		game.Click("bt_continue");
+		game.Run(18);
+		foreach (var (p, start) in movers)
+			if ((bool)Field(p, "hasMovementY"))
+				Near(start.y + 0.4f, p.transform.position.y, 0.05f);
+			else
+				Near(start.x - 0.9f, p.transform.position.x, 0.1f);
 	}
 
 	[Fact]
@@ -249,7 +266,13 @@ public class PlayTests
 		game.StartGame();
 		MainCharacter pig = game.Pig;
 		GameManager manager = game.Manager;
-		FirstPlatform.addSpecialItem(SpecialItemType.FatPig, pig.transform.position.x + 1, 1.5f);
+		// Where the game puts it, midway over a gap and 4 above the platform after it: a high jump takes it.
+		Assert.True(RunUntil(game, () => manager.levelManager.levels.Count == 1, 20));
+		GameObject next = ((GameObject[])manager.levelManager.levels[0])[0];
+		float edge = Right(FirstPlatform.gameObject);
+		((Platform)next.GetComponent(typeof(Platform))).addSpecialItem(SpecialItemType.FatPig, (edge + Left(next)) / 2, 4f);
+		Assert.True(RunUntil(game, () => pig.transform.position.x > edge - 1.5f, 300));
+		Tap(game, 10);
 		Assert.True(RunUntil(game, () => pig.isBigPig, 200));
 		Assert.Equal(5f, pig.transform.localScale.x);
 		Assert.Equal(10f, pig.maxSpeed);
@@ -297,6 +320,7 @@ public class PlayTests
 		for (int i = 0; i < 3; i++) {
 			Near(shown[i].score / 100f, shown[i].position.x, 1e-3f);
 			Near(LevelManager.CurrentPlatformLevely + 3.5f + 0.4f * i, shown[i].position.y, 1e-3f);
+			Assert.Equal(SpriteLayer.drawLayerOf(shown[i].position.z), shown[i].sprite.drawLayer);
 		}
 		// A high jump under the first bee and a second jump at its top to reach the next one.
 		Assert.True(RunUntil(game, () => shown[0].position.x - pig.transform.position.x < 2.4f, 500, true));
@@ -400,20 +424,19 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void TutorialSpeechStopsThePigUntilTappedAndDeathRestartsIt()
+	public void TutorialSpeechStopsThePigDeathInItsFireRestartsItAndItEndsPastTheFatPig()
 	{
 		using TestGame game = new TestGame();
 		game.StartGame(0, true);
 		MainCharacter pig = game.Pig;
 		Assert.True(game.Manager.isTutorial);
 		Assert.True(game.Manager.beesManager.disableBees);
-		Assert.True(RunUntil(game, () => GameObject.Find("speech(Clone)") != null, 300));
+		Func<bool> stopped = () => game.Gui.Any(r => r.Kind == "Button" && r.Rect.width == 480 && r.Rect.height == 320);
+		Assert.True(RunUntil(game, stopped, 300));
 		Assert.Equal("speech1", GameObject.Find("speech(Clone)").renderer.material.mainTexture.name);
-		game.Run(30);
 		float x = pig.transform.position.x;
 		game.Run(100);
 		Assert.Equal(x, pig.transform.position.x);
-		Assert.Contains(game.Gui, r => r.Kind == "Button" && r.Rect.width == 480 && r.Rect.height == 320);
 		game.Click(240, 160);
 		game.Run(20);
 		Assert.Null(GameObject.Find("speech(Clone)"));
@@ -422,15 +445,34 @@ public class PlayTests
 		Assert.True(RunUntil(game, () => GameObject.Find("speech(Clone)") != null, 500));
 		game.Run(30);
 		Assert.True(pig.enabled);
-		// A fall in the tutorial restarts it at once, with no continue screen.
-		pig.transform.position = new Vector3(pig.transform.position.x, -10, 0);
-		Assert.True(RunUntil(game, () => pig.isDead, 10));
+		// Jumping at once from the stop before the fire hat misses it: its fire kills, and the
+		// tutorial restarts at once, with no continue screen.
+		for (int stop = 0; stop < 2; stop++) {
+			Assert.True(RunUntil(game, stopped));
+			game.Click(240, 160);
+		}
+		Assert.True(RunUntil(game, () => pig.enabled, 100));
+		Tap(game, 10);
+		Assert.True(RunUntil(game, () => pig.isDead, 1000));
+		Assert.Equal(PigTypeOfDeath.FellFire, pig.typeOfDeath);
 		game.Run(1);
 		Assert.Equal(State.GameOver, GameManager.GameState);
-		Assert.True(game.Shows("bt_loading"));
+		Assert.True(game.Shows("bt_loading") && !game.Shows("bt_continue_game2"));
 		Assert.True(RunUntil(game, () => Loads(game, ViewManager.MAIN_VIEW) == 2, 100));
 		Assert.True(RunUntil(game, () => GameManager.GameState == State.Playing, 200));
+		pig = game.Pig;
 		Assert.True(game.Manager.isTutorial);
-		Assert.True(game.Pig.transform.position.x < 1);
+		Assert.True(pig.transform.position.x < 1);
+		// Walking, the pig takes the hat, which puts the fire out, then the fat pig at level 2's end;
+		// past it the tutorial ends, and the big pig runs on for two levels.
+		Assert.True(RunUntil(game, () => { if (stopped()) game.Click(240, 160); return pig.isBigPig; }, 3000));
+		Assert.Equal(1, game.Manager.statsManager.fireHatsUsed);
+		Assert.True(RunUntil(game, () => !game.Manager.isTutorial, 300));
+		Assert.True(pig.isBigPig);
+		Assert.False(game.Manager.beesManager.disableBees);
+		Assert.Equal(0, game.Manager.levelManager.platformPoolFrom);
+		Assert.True(RunUntil(game, () => !pig.isBigPig, play: true));
+		Assert.Equal(5, game.Manager.currentLevel);
+		Assert.Equal(State.Playing, GameManager.GameState);
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in of the Unity engine: plain physics. Rigidbodies (mass 1) fall and are pushed out of
-// axis-aligned box colliders (spheres count as boxes); collision and trigger messages on contact.
+// axis-aligned box colliders (spheres count as boxes) along the shallowest axis, or upwards when
+// they were already deep inside, with friction along the contact; collision and trigger messages on contact.
 using System;
 using System.Collections.Generic;
 
@@ -74,6 +75,8 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
 		const float Touch = 0.01f;   // colliders this close count as touching
+		const float Inside = 0.1f;   // overlap deeper than a step moves anything: the body grew or was put there
+		const float Friction = 0.6f; // Unity's default dynamic friction
 		internal static Dictionary<long, Collider[]> contacts = new Dictionary<long, Collider[]>();
 		internal static HashSet<long> triggers = new HashSet<long>();
 
@@ -96,7 +99,8 @@ namespace UnityEngine
 				rb.push = Vector3.zero;
 				if (rb.isKinematic) continue;
 				v += gravity * dt;
-				rb.transform.position += v * dt;
+				Vector3 move = v * dt;
+				rb.transform.position += move;
 				foreach (Collider a in cols)
 					if (a.go == rb.go && !a.isTrigger)
 						foreach (Collider b in cols)
@@ -104,11 +108,23 @@ namespace UnityEngine
 							float[] d = b.isTrigger || Attached(b, rb) ? null : Depth(a, b);
 							if (d == null || d[0] <= 0 || d[1] <= 0 || d[2] <= 0) continue;
 							int i = d[0] < d[1] ? (d[0] < d[2] ? 0 : 2) : (d[1] < d[2] ? 1 : 2);
-							float s = d[i + 3] >= 0 ? 1 : -1;
+							float s = d[i + 3] >= 0 ? 1 : -1, depth = d[i];
+							// Deep inside before its own move (it grew or was put there): out over the top.
+							if (d[0] - Math.Abs(move.x) > Inside && d[1] - Math.Abs(move.y) > Inside && d[2] - Math.Abs(move.z) > Inside)
+							{
+								i = 1;
+								s = 1;
+								depth = d[1] + Math.Abs(d[4]) - d[4];
+							}
 							Vector3 n = new Vector3(i == 0 ? s : 0, i == 1 ? s : 0, i == 2 ? s : 0);
-							rb.transform.position += n * d[i];
+							rb.transform.position += n * depth;
 							float into = Vector3.Dot(v, n);
-							if (into < 0) v -= n * into;
+							if (into >= 0) continue;
+							v -= n * into;
+							// Friction of Unity's default material: the speed along the contact loses at
+							// most Friction times the speed that the contact took out along its normal.
+							float along = v.magnitude;
+							if (along > 0) v *= Math.Max(0f, 1 + Friction * into / along);
 						}
 				rb.velocity = v;
 			}

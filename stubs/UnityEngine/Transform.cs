@@ -13,8 +13,8 @@ namespace UnityEngine
 		internal Transform par;
 		internal readonly List<Transform> kids = new List<Transform>();
 
-		/// <summary>World position; setting it moves the children by the same offset.</summary>
-		public Vector3 position { get { return pos; } set { Shift(value - pos); } }
+		/// <summary>World position, stored as given; setting it moves the children by the same offset.</summary>
+		public Vector3 position { get { return pos; } set { Shift(value - pos); pos = value; } }
 		public Quaternion rotation { get { return rot; } set { rot = value; } }
 		public Vector3 localScale { get { return scale; } set { scale = value; } }
 		public Transform GetChild(int index) { return kids[index]; }
