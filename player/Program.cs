@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
-	const string Help = "commands: run N | wait SECONDS | click X Y | hold X Y | release | key Escape|Menu | type TEXT"
+	const string Help = "commands: run N | wait SECONDS | click X Y | hold X Y | release | key Escape|Menu [FRAMES] | type TEXT"
 		+ " | drag X0 Y0 X1 Y1 [FRAMES] | offline | online | screen | objects | help | quit";
 
 	public static void Main(string[] args)
@@ -40,7 +40,7 @@ public static class Program
 			case "click": EngineHost.Click(f(1), f(2)); EngineHost.Run(2); break;
 			case "hold": EngineHost.MouseDown(f(1), f(2)); EngineHost.Run(1); break;
 			case "release": EngineHost.MouseUp(); EngineHost.Run(1); break;
-			case "key": EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); EngineHost.Run(1); break;
+			case "key": EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1]), w.Length > 2 ? int.Parse(w[2]) : 1); EngineHost.Run(1); break;
 			case "type": EngineHost.TypeText(line.Trim().Substring(4).Trim()); EngineHost.Run(1); break;
 			case "drag":
 				int frames = w.Length > 5 ? int.Parse(w[5]) : 10;

@@ -38,7 +38,8 @@ public class BeesManagerNormal : BeesManager
 				}
 				else {
 					// In local mode the leaderboard entry is replaced by the first local score
-					// lower than it that no bee already shows.
+					// lower than it that no bee already shows and that is still far enough ahead
+					// of the pig to be placed.
 					if(!localExternalSwitch && BeesManager.beesLoaded) {
 						// normal comparison between scores
 						foreach (Hashtable localHash in localScores)
@@ -46,7 +47,7 @@ public class BeesManagerNormal : BeesManager
 							int localScore = int.Parse(localHash["score"].ToString());
 							string localName = localHash["name"].ToString();
 							
-							if(beeExist(localScore)){
+							if(beeExist(localScore) || localScore - currentPigScore <= minDistanceFromPig){
 								continue;
 							}
 							

@@ -20,7 +20,7 @@ public class CameraScript : MonoBehaviour {
 	internal SpecialEffect special;
 	internal bool isSpecial = false;
 	internal SpecialFinishedDelegate del;
-	internal Transform capturedTransform;
+	internal Vector3 capturedPosition;
 	internal float specialStartTime, specialDuration, specialTo;
 	
 	public virtual void Awake()
@@ -47,7 +47,7 @@ public class CameraScript : MonoBehaviour {
 		specialTo = targetValue;
 		special = type;
 		del = finishDelegate;
-		capturedTransform = camera.transform;
+		capturedPosition = camera.transform.position;
 		isSpecial = true;
 	}
 	

@@ -30,7 +30,7 @@ public class CameraScriptNormal : CameraScript {
 					// since isSpecial is then cleared.
 					if (amount >= 1) {
 						camera.transform.rotation = Quaternion.identity;
-						camera.transform.position = capturedTransform.position;
+						camera.transform.position = capturedPosition;
 						del();
 						isSpecial = false;
 					}

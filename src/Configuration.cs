@@ -750,9 +750,8 @@ public static class Configuration {
 	}
 	
 	public static Color RGBtoColor(int r, int g, int b) {
-		// Adds 1 to each channel before dividing, so e.g. (0,0,0) yields about 0.004 rather than
-		// 0, and 255 yields above 1.
-		return new Color((r+1) / 255.0f, (g+1) / 255.0f, (b+1) / 255.0f);
+		// Each channel from 0..255 to 0..1.
+		return new Color(r / 255.0f, g / 255.0f, b / 255.0f);
 	}/*RGBtoColor*/
 	
 	public static Hashtable HashWithKeyVal(ArrayList[] args) {

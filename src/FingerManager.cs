@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class FingerManager : MonoBehaviour
 	{	
-	void FixedUpdate(){
+	void Update(){
 		//Cycle through each finger and if present, dispatch changes to fingerBegin, fingerMove, fingerEnd methods
 		foreach (Touch fingerCheck in Input.touches){
 			// Stationary and other phases send nothing.

@@ -191,9 +191,8 @@ public class GameUI : BaseGameUI
     /// </summary>
     private void Update()
     {
-        // GetKey stays true for as long as the key is held, so this block runs on every frame of
-        // the press, not once.
-        if (Input.GetKey(KeyCode.Escape) || Input.GetKey(KeyCode.Menu))
+        // GetKeyDown is true only in the frame of the press, so a held key acts once.
+        if (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Menu))
         {
             if (GameManager.GameState == State.Playing)
             {
@@ -304,9 +303,9 @@ public class GameUI : BaseGameUI
         }
         if (gameState == State.Loading)
         {
-            // Centered on raw screen size while the rest uses resized native coordinates; it is
-            // drawn as a button so it takes clicks while loading.
-            GUI.Button(new Rect((float)(Screen.width / 2 - bt_loading.width / 2), (float)(Screen.height / 2 - bt_loading.height / 2), (float)bt_loading.width, (float)bt_loading.height), bt_loading);
+            // Centered in the resized native coordinates; it is drawn as a button so it takes
+            // clicks while loading.
+            GUI.Button(new Rect((float)(Configuration.NativeResolution.x / 2 - bt_loading.width / 2), (float)(Configuration.NativeResolution.y / 2 - bt_loading.height / 2), (float)bt_loading.width, (float)bt_loading.height), bt_loading);
         }
         EndUIResizing();
         base.OnGUI();
@@ -533,7 +532,7 @@ public class GameUI : BaseGameUI
     }
 
     /// <summary>
-    /// The UI is not enabled again here, so after this alert it stays disabled.
+    /// The UI stays disabled under the alert; its OK button enables it again.
     /// </summary>
     private void fbTemplateFailure(string message)
     {

@@ -130,9 +130,9 @@ public class HighScoreUI : BaseUI
 			scrolling = true;
 		}
 		
-		// GetKey stays true for every frame the key is held. Nothing here debounces it, so the
-		// main menu load can be requested more than once.
-		if(Input.GetKey(KeyCode.Escape))
+		// GetKeyDown is true only in the frame of the press, so the main menu load is requested
+		// once.
+		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 			disableUI();
 			showLoading();

@@ -626,6 +626,15 @@ public class MainCharacter : MonoBehaviour
 		flyingTimeShouldCheck = false;
 		flyingTimeBlinkShouldCheck = false;
 		canFly = false;
+		// The flying speed gives way to the giant speed or to the speed of the current level.
+		if(isBigPig)
+		{
+			_maxSpeed = 10f;
+		}
+		else
+		{
+			maxSpeed = getMaxSpeed();
+		}
 		
 		Physics.gravity = normalGravity;
 	}

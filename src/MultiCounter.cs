@@ -72,10 +72,10 @@ public class MultiCounter
 	/// </summary>
 	public void setPosition(Vector3 value){
 		int count = 0;
+		position = value;
 		foreach (SingleCounter	counter in digits)
 		{
 			
-		    position = value;
 			counter.position = new Vector3(value.x + gap * count, value.y, value.z);
 			counter.transform ();
 			count ++;

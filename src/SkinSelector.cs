@@ -118,7 +118,7 @@ public class SkinSelector : BaseUI {
 	}
 	
 	void Update() {
-        if(Input.GetKey(KeyCode.Escape)) {
+        if(Input.GetKeyDown(KeyCode.Escape)) {
         	disableUI();
 			showLoading();
 			Debugger.Log("Loading main menu");

@@ -41,8 +41,9 @@ public class SmokeCloud : MonoBehaviour {
 				
 			} else {
 			
-				// pos is computed but never applied, so the cloud does not rise.
+				// The cloud rises faster on every frame.
 				Vector3 pos = new Vector3(transform.position.x, transform.position.y + aniAcel, transform.position.z);
+				transform.position = pos;
 				sprite.Transform();
 				aniAcel += 0.010f;
 			}

@@ -57,9 +57,8 @@ public class SpriteLabel
 			}
 			if(indexFound){
 				SingleAlpha counter;
-				// Reuse goes by the source index j while new letters are placed by k, so skipped
-				// characters can shift which slot a letter lands in.
-				if (digits.Count < j + 1)
+				// Slots go by k, the drawn letter, both for reuse and for new letters.
+				if (digits.Count < k + 1)
 				{
 					counter = new SingleAlpha(spriteManager, new Vector3(position.x + gap * k, position.y, 0), spriteFont, fontArray.Length);
 					counter.parent = parent;
@@ -67,7 +66,7 @@ public class SpriteLabel
 				}
 				else
 				{
-					counter = (SingleAlpha) digits[j];
+					counter = (SingleAlpha) digits[k];
 				}
 				counter.Set (charIndex);
 				counter.value = c;
@@ -76,8 +75,8 @@ public class SpriteLabel
 		}	
 		// Slots left over from a longer earlier string are blanked with the space cell instead of
 		// being destroyed.
-		if(chars.Length < digits.Count){
-			for(int j = chars.Length; j < digits.Count; j ++){
+		if(k < digits.Count){
+			for(int j = k; j < digits.Count; j ++){
 				// fill the remaining fields with spaces
 				SingleAlpha alpha = (SingleAlpha) digits[j];
 				object o = fontMap[' '];

@@ -182,8 +182,7 @@ public class StatsManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// saveStats runs even when statsDictionary is null, and then throws while enumerating its
-	/// keys.
+	/// Stats are updated and saved only when statsDictionary is there.
 	/// </summary>
 	public void updateStat (Stats stat, int value, StatOperation operation) {
 		
@@ -194,9 +193,9 @@ public class StatsManager : MonoBehaviour {
 		
 			// update
 			operate (ref allStats, stat, operation, value);
+			saveStats(allStats);
 		}
 		
-		saveStats(allStats);
 		allStats = null;
 	}
 	
@@ -301,7 +300,7 @@ public class StatsManager : MonoBehaviour {
 		float b = 2f;
 		float c = 4f;
 		
-		int level = (int)System.Math.Floor((float)(-(a / b) + System.Math.Sqrt(a / b * (a / b) - c * 0.5f * (-c - points))) / 1f);
+		int level = (int)System.Math.Floor((float)(-(a / b) + System.Math.Sqrt(a / b * (a / b) - (-c - points))) / 1f);
 		if (level > 99) {
 			level = 99;
 		}

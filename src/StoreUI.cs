@@ -155,7 +155,7 @@ public class StoreUI : BaseUI {
 	IEnumerator loadFeaturedAppIcon () {
 		WWW www = new WWW(TapJoy.getInstance().featuredApp.iconURL);
 		yield return www;
-		if (www.text != null) {
+		if (www.error == null) {
 			featured_app_icon_loading = www.texture;			
 		}
 	}

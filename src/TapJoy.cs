@@ -28,6 +28,7 @@ public class TapJoy{
 	bool queryFeaturedApp;
 	bool queryTapPoints;
 	bool querySpendPoints;
+	int sentSpentHearts;
 	bool queryAwardPoints;
 	bool didReceiveFeaturedAppDataStatus;
 	bool didReceiveFeaturedAppDataFailStatus;
@@ -82,10 +83,13 @@ public class TapJoy{
 				Debugger.Log ("tapjoy - awarded: " + awardedHearts);
 				// Only one request is sent per call, and a pending spend always goes first.
 				// Pending awards wait for a later sync, which the spend-success branch does not
-				// trigger.
+				// trigger. While a spend is on its way, later spends wait for a later sync too.
 				if (spentHearts > 0) {
-					tapjoyConnectInstance.Call ("spendTapPoints", spentHearts);
-					querySpendPoints = true;
+					if (!querySpendPoints) {
+						sentSpentHearts = spentHearts;
+						tapjoyConnectInstance.Call ("spendTapPoints", sentSpentHearts);
+						querySpendPoints = true;
+					}
 				} else if (awardedHearts > 0) {
 					tapjoyConnectInstance.Call ("awardTapPoints", awardedHearts);
 					queryAwardPoints = true;
@@ -95,11 +99,12 @@ public class TapJoy{
 			} else {
 				if (spentHearts > 0) {
 					// The getter already folds pending spent and awarded amounts into the total,
-					// so it is read before the pending count is zeroed. Writing it back moves that
-					// adjustment into the stored total. For example, stored 10 with 3 spent gives
-					// 7, and 7 is stored with 0 spent.
+					// so it is read before both pending counts are zeroed. Writing it back moves
+					// that adjustment into the stored total. For example, stored 10 with 3 spent
+					// gives 7, and 7 is stored with 0 spent.
 					int temp = totalHearts;
 					spentHearts = 0;
+					awardedHearts = 0;
 					totalHearts = temp;
 				} else if (awardedHearts > 0) {
 					int temp = totalHearts;
@@ -268,10 +273,10 @@ public class TapJoy{
 				if (didReceiveSpendTapPointsDataStatus) {
 					Debugger.Log ("tapjoy - didReceiveSpendTapPointsData");
 					querySpendPoints = false;
-					// The pending spend is cleared before the server total is stored. The getter
-					// subtracts spentHearts, so storing the total first would briefly count the
-					// spend twice.
-					spentHearts = 0;
+					// The spend that was sent is cleared before the server total is stored. The
+					// getter subtracts spentHearts, so storing the total first would briefly count
+					// the spend twice. Spends made after it was sent stay pending.
+					spentHearts -= sentSpentHearts;
 					totalHearts = tapjoyConnectInstance.Call<int> ("getTapPointsTotal");
 				} else if (didReceiveSpendTapPointsDataFailStatus) {
 					Debugger.Log ("tapjoy - Spend Points failed");

@@ -113,12 +113,13 @@ public class Toast
 		{
 			currentNotification.destroyInmediate();
 			currentNotification = null;
+			this.toasting = false;
 		}
 	}
 	
 	/// <summary>
 	/// Queued notifications are destroyed before the current one; destroyInmediate stops tweens, so
-	/// no finish callback restarts the queue.
+	/// no finish callback fires, and destroyCurrent lets the next message show.
 	/// </summary>
 	public void destroyAll() 
 	{

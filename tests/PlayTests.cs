@@ -257,6 +257,13 @@ public class PlayTests
 		Assert.True(RunUntil(game, () => !pig.canFly, 100, true));
 		Assert.Null(GameObject.Find("wings"));
 		Assert.Equal(State.Playing, GameManager.GameState);
+		// A flight that ends within one level gives the level's speed back.
+		int level = game.Manager.currentLevel;
+		pig.makeItFlyFor(2f);
+		Assert.True(RunUntil(game, () => pig.canFly, 100, true));
+		Assert.True(RunUntil(game, () => !pig.canFly, 300, true));
+		Assert.Equal(level, game.Manager.currentLevel);
+		Assert.Equal(pig.getMaxSpeed() + 3, pig.maxSpeed);
 	}
 
 	[Fact]
@@ -306,11 +313,12 @@ public class PlayTests
 	public void BeesOfWorldAndLocalScoresWaitAheadAndHitsInOneJumpGiveClusteredPoints()
 	{
 		// Ascending, the world scores alternate with the local ones (l: the first local score below
-		// that is not shown yet): w0 l too near, near too near, wa l -> la 1500, wb 1750, player skipped,
-		// wc l -> lb 1800 within 100 of wb, wd 3050, we l -> lb again, far 7000 or more ahead.
+		// that is not shown yet and not too near): w0 l too near, near too near, wa l -> la 1500 (l0 too
+		// near), wb 1750, player skipped, wc l -> lb 1800 within 100 of wb, wd 3050, we l -> lb again,
+		// far 7000 or more ahead.
 		using TestGame game = new TestGame("[" + string.Join(",", new[] { ("w0", 300), ("near", 700), ("wa", 1600), ("wb", 1750),
 			("player", 2600), ("wc", 3000), ("wd", 3050), ("we", 3100), ("far", 7500) }.Select(b => "{\"name\": \"" + b.Item1 + "\", \"score\": " + b.Item2 + "}")) + "]");
-		Configuration.localScores = new ArrayList { Score("la", 1500), Score("lb", 1800) };
+		Configuration.localScores = new ArrayList { Score("l0", 100), Score("la", 1500), Score("lb", 1800) };
 		game.StartGame();
 		MainCharacter pig = game.Pig;
 		BeesManager bees = game.Manager.beesManager;

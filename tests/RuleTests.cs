@@ -67,6 +67,8 @@ public class RuleTests
 		stats.updateStat(Stats.lastPlayTime, 2, StatOperation.set);
 		Assert.Equal(2, ScoreTests.Stat(Stats.lastPlayTime));
 		Assert.Equal(20, Configuration.localStats.Count);
+		Assert.Equal(3, StatsManager.GetCharacterLevel(26));
+		Assert.Equal(0, StatsManager.GetCharacterLevel(0));
 	}
 
 	[Fact]

@@ -137,7 +137,7 @@ public class ScoreTests
 		Assert.False(BeesManager.beesLoaded);
 		PlayToGameOver(game);
 		int first = ScoreManager.Instance.currentScore;
-		game.Key(KeyCode.Escape);
+		EngineHost.Key(KeyCode.Escape, 10);
 		game.WaitFor(ViewManager.MAIN_MENU);
 		Assert.False((bool)((Hashtable)Configuration.localScores[0])["submitted"]);
 
@@ -262,6 +262,12 @@ public class ScoreTests
 		EngineHost.Drag(10, 100, 110, 100, 4);
 		game.Run(6);
 		Assert.Equal("BMMME110", receiver.seen);
+		// Frames shorter than the fixed step: every phase is still relayed once.
+		Time.timeScale = 0.5f;
+		EngineHost.Drag(10, 100, 110, 100, 4);
+		game.Run(6);
+		Assert.Equal("BMMME110BMMME110", receiver.seen);
+		Time.timeScale = 1;
 
 		GameObject prefab = EngineHost.CreatePrefab("Notification");
 		((GUIText)prefab.AddComponent(typeof(GUIText))).font = new Font();
@@ -286,5 +292,8 @@ public class ScoreTests
 		game.Run(2);
 		Assert.Null(note("two"));
 		Assert.Null(note("three"));
+		toast.Message("four", 1f);
+		game.Wait(1);
+		Assert.Equal(0.7f, note("four").transform.position.y, 3);
 	}
 }

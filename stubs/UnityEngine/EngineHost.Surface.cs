@@ -35,8 +35,8 @@ namespace UnityEngine
 
 		public static void MouseUp() { Input.Release(0); }
 
-		/// <summary>Held in the next frame only.</summary>
-		public static void Key(KeyCode key) { Input.Key(key); }
+		/// <summary>Pressed in the next frame and held for that many frames.</summary>
+		public static void Key(KeyCode key, int frames = 1) { Input.Key(key, frames); }
 
 		/// <summary>Sets the open TouchScreenKeyboard's text and marks it done.</summary>
 		public static void TypeText(string text)

@@ -29,6 +29,7 @@ namespace UnityEngine
 		// queue[0] is applied at the start of the next frame, queue[1] in the one after, ...
 		static readonly List<List<Action>> queue = new List<List<Action>>();
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		static readonly List<Touch> touchList = new List<Touch>();
 		static bool held, down, up;
 		static Vector3 mouse;
@@ -40,6 +41,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Unknown; } }
 
 		static Vector2 ToScreen(float x, float y) { return new Vector2(x, Screen.height - y); }
@@ -82,7 +84,11 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Key(KeyCode key) { At(0, delegate { keys.Add(key); }); }
+		internal static void Key(KeyCode key, int frames)
+		{
+			At(0, delegate { keys.Add(key); keysDown.Add(key); });
+			At(frames, delegate { keys.Remove(key); });
+		}
 
 		/// <summary>Applies the input queued for this frame.</summary>
 		internal static void BeginFrame()
@@ -97,7 +103,7 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			down = up = false;
-			keys.Clear();
+			keysDown.Clear();
 			touchList.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
 			for (int i = 0; i < touchList.Count; i++)
 			{
@@ -112,6 +118,7 @@ namespace UnityEngine
 		{
 			queue.Clear();
 			EndFrame();
+			keys.Clear();
 			touchList.Clear();
 			held = false;
 			mouse = Vector3.zero;
