@@ -30,6 +30,7 @@ public class TapJoy{
 	bool querySpendPoints;
 	int sentSpentHearts;
 	bool queryAwardPoints;
+	int sentAwardedHearts;
 	bool didReceiveFeaturedAppDataStatus;
 	bool didReceiveFeaturedAppDataFailStatus;
 	bool didReceiveGetTapPointsDataStatus;
@@ -83,7 +84,8 @@ public class TapJoy{
 				Debugger.Log ("tapjoy - awarded: " + awardedHearts);
 				// Only one request is sent per call, and a pending spend always goes first.
 				// Pending awards wait for a later sync, which the spend-success branch does not
-				// trigger. While a spend is on its way, later spends wait for a later sync too.
+				// trigger. While a spend or an award is on its way, later ones of that kind wait for
+				// a later sync too.
 				if (spentHearts > 0) {
 					if (!querySpendPoints) {
 						sentSpentHearts = spentHearts;
@@ -91,8 +93,11 @@ public class TapJoy{
 						querySpendPoints = true;
 					}
 				} else if (awardedHearts > 0) {
-					tapjoyConnectInstance.Call ("awardTapPoints", awardedHearts);
-					queryAwardPoints = true;
+					if (!queryAwardPoints) {
+						sentAwardedHearts = awardedHearts;
+						tapjoyConnectInstance.Call ("awardTapPoints", sentAwardedHearts);
+						queryAwardPoints = true;
+					}
 				} else {
 					queryHearts ();
 				}
@@ -293,9 +298,9 @@ public class TapJoy{
 				if (didReceiveAwardTapPointsDataDataStatus) {
 					Debugger.Log ("tapjoy: didReceiveAwardTapPointsData");
 					queryAwardPoints = false;
-					// As with spends, the pending award is cleared before the server total is
-					// stored, so it is not added twice.
-					awardedHearts = 0;
+					// As with spends, the award that was sent is cleared before the server total is
+					// stored, so it is not added twice. Awards made after it was sent stay pending.
+					awardedHearts -= sentAwardedHearts;
 					totalHearts = tapjoyConnectInstance.Call<int> ("getTapPointsTotal");
 				} else if (didReceiveAwardTapPointsDataFailStatus) {
 					Debugger.Log ("tapjoy: Award Points failed");
