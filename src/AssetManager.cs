@@ -73,8 +73,7 @@ public class AssetManager {
 	 */
 	public static TextAsset LoadAsset(string name) {
 		// Returns null when no TextAsset exists at that Resources path.
-		TextAsset asset = (TextAsset) Resources.Load(name, typeof(TextAsset));
-		return asset;
+		return (TextAsset) Resources.Load(name, typeof(TextAsset));
 	}/*LoadAsset*/
 
 }

@@ -50,9 +50,9 @@ public class BeesManager : MonoBehaviour {
 		Bee bee;
 		// The bee sits 3.5 units above the current platform level, at the x position matching its
 		// score.
-		Vector3 v = new Vector3(ScoreManager.ScoreToPosition(beeScore), LevelManager.CurrentPlatformLevely + 3.5f, 0);
+		Vector3 beePos = new Vector3(ScoreManager.ScoreToPosition(beeScore), LevelManager.CurrentPlatformLevely + 3.5f, 0);
 		bee = new Bee(spriteManager);
-		bee.configure(v);
+		bee.configure(beePos);
 		bee.setName(beeName);
 		return bee;
 	}
@@ -60,8 +60,7 @@ public class BeesManager : MonoBehaviour {
 	public static void LoadBees( BeesServiceSuccessDelegate sdel, BeesServiceFailureDelegate fdel)
 	{
 		BeesManager.beesLoaded = false;
-		BeesLoadService beesLoadedService = new BeesLoadService();
-		beesLoadedService.Request(sdel, fdel);
+		new BeesLoadService().Request(sdel, fdel);
 	}
 	
 	/// <summary>

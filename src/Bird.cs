@@ -14,8 +14,8 @@ public class Bird : MonoBehaviour {
 	// Set up here, not in Start: LevelManagerNormal calls reposition in the frame it adds the bird.
 	void Awake() {
 		gameObject.name = "bird";
-		mySM = ((GameObject)GameObject.Find("ManagerObject")).GetComponent(typeof(LinkedSpriteManager)) as LinkedSpriteManager;
-		target = ((GameObject)GameObject.Find("pig")).transform;
+		mySM = GameObject.Find("ManagerObject").GetComponent(typeof(LinkedSpriteManager)) as LinkedSpriteManager;
+		target = GameObject.Find("pig").transform;
 		
 		Rect b = Atlas.Bird1;
 		mySprite = mySM.AddSprite(gameObject, 2, 2 * b.height / b.width, 

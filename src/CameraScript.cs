@@ -25,8 +25,7 @@ public class CameraScript : MonoBehaviour {
 	
 	public virtual void Awake()
 	{
-		GameObject focus = GameObject.Find("pig");
-		target = focus.transform;		// automatically connect with pig
+		target = GameObject.Find("pig").transform;		// automatically connect with pig
 	}
 	
 	// Use this for initialization

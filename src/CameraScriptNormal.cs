@@ -3,9 +3,7 @@ using UnityEngine;
 public class CameraScriptNormal : CameraScript {
 	
 	void Update () {
-		State state = GameManager.GameState;
-			
-		if (state == State.Playing)
+		if (GameManager.GameState == State.Playing)
 		{
 			if (!isSpecial) {
 				// Same framing as getCameraPositionFromTarget: 2.3 ahead, 0.5 above and z clamped

@@ -12,8 +12,8 @@ public class Cloud : MonoBehaviour {
 	// Set up here, not in Start: LevelManagerNormal calls reposition in the frame it adds the cloud.
 	void Awake() {
 		gameObject.name = "cloud";
-		mySM = ((GameObject)GameObject.Find("ManagerObject")).GetComponent(typeof(LinkedSpriteManager)) as LinkedSpriteManager;
-		target = ((GameObject)GameObject.Find("pig")).transform;
+		mySM = GameObject.Find("ManagerObject").GetComponent(typeof(LinkedSpriteManager)) as LinkedSpriteManager;
+		target = GameObject.Find("pig").transform;
 		
 		Rect c = Atlas.Cloud1;
 		mySprite = mySM.AddSprite(gameObject, 6, 6 * c.height / c.width, 

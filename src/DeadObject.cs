@@ -13,21 +13,21 @@ public class DeadObject : MonoBehaviour, IGameObject
     {       
         mySM = (LinkedSpriteManager)GameObject.Find("ManagerObject").GetComponent(typeof(LinkedSpriteManager));
 
-		float x, y;
+		float width, height;
 		// The longer side gets scale and the other keeps the aspect ratio, e.g. a 200x100 rect at
 		// scale 2 gives 2 by 1.
 		if (rect.width > rect.height)
 		{
-			x = scale;
-			y = rect.height * scale/ rect.width;
+			width = scale;
+			height = rect.height * scale/ rect.width;
 			}
 		else
 		{
-			x = rect.width * scale/ rect.height;
-			y = scale;
+			width = rect.width * scale/ rect.height;
+			height = scale;
 			}
 
-        mySprite = mySM.AddSprite(gameObject, x, y,
+        mySprite = mySM.AddSprite(gameObject, width, height,
             mySM.PixelCoordToUVCoord((int)rect.x, (int)rect.y), mySM.PixelSpaceToUVSpace((int)rect.width, (int)rect.height)
             , false);
    }

@@ -9,20 +9,20 @@ public class FingerManager : MonoBehaviour
 	{	
 	void Update(){
 		//Cycle through each finger and if present, dispatch changes to fingerBegin, fingerMove, fingerEnd methods
-		foreach (Touch fingerCheck in Input.touches){
+		foreach (Touch touch in Input.touches){
 			// Stationary and other phases send nothing.
-			switch (fingerCheck.phase){
+			switch (touch.phase){
 				case TouchPhase.Began:
-					SendMessage("FingerBegin", fingerCheck, SendMessageOptions.DontRequireReceiver);
+					SendMessage("FingerBegin", touch, SendMessageOptions.DontRequireReceiver);
 					break;
 				case TouchPhase.Moved:
-					SendMessage("FingerMove", fingerCheck, SendMessageOptions.DontRequireReceiver);
+					SendMessage("FingerMove", touch, SendMessageOptions.DontRequireReceiver);
 					break;
 				// Cancelled touches share FingerEnd, so receivers cannot tell a lift from a
 				// cancel.
 				case TouchPhase.Ended:
 				case TouchPhase.Canceled:
-					SendMessage("FingerEnd", fingerCheck, SendMessageOptions.DontRequireReceiver);
+					SendMessage("FingerEnd", touch, SendMessageOptions.DontRequireReceiver);
 					break;
 			}
 		}

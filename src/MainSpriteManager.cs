@@ -12,10 +12,7 @@ public class MainSpriteManager : LinkedSpriteManager {
 		
 		// A copy of the skin atlas is used so it can be destroyed in OnDestroy without touching
 		// the loaded asset.
-		Texture2D w = (Texture2D)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Textures/"+gameSkin["folder"]+"/atlas", typeof(Texture2D)));
-		
-		material.mainTexture = w;
-		w = null;
+		material.mainTexture = (Texture2D)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Textures/"+gameSkin["folder"]+"/atlas", typeof(Texture2D)));
 		
 		// Frees the previous atlas before the base setup runs.
 		Resources.UnloadUnusedAssets();

@@ -29,9 +29,9 @@ public class MultiCounter
 	/// Reuses existing digit sprites and only adds new ones; a shorter number leaves the extra old
 	/// digits showing. A negative value fails at the '-' sign in int.Parse.
 	/// </summary>
-	public void setInt (int i)
+	public void setInt (int value)
 	{
-		char[] chars = i.ToString().ToCharArray();
+		char[] chars = value.ToString().ToCharArray();
 		for (int j=0;j<chars.Length;j++)
 		{
 			SingleCounter counter;

@@ -42,7 +42,7 @@ public class Platform : MonoBehaviour {
 	/// a null manager.
 	/// </summary>
 	private void Awake() {
-		spriteManager = ((GameObject)GameObject.Find("ManagerObject")).GetComponent(typeof(LinkedSpriteManager)) as LinkedSpriteManager;
+		spriteManager = GameObject.Find("ManagerObject").GetComponent(typeof(LinkedSpriteManager)) as LinkedSpriteManager;
 	}
 	
 	/// <summary>

@@ -42,8 +42,7 @@ public class SmokeCloud : MonoBehaviour {
 			} else {
 			
 				// The cloud rises faster on every frame.
-				Vector3 pos = new Vector3(transform.position.x, transform.position.y + aniAcel, transform.position.z);
-				transform.position = pos;
+				transform.position = new Vector3(transform.position.x, transform.position.y + aniAcel, transform.position.z);
 				sprite.Transform();
 				aniAcel += 0.010f;
 			}

@@ -16,8 +16,7 @@ public class SocialManager
 
     public void GetFacebookTemplate(int score, FBTemplateServiceSuccessDelegate sDel, FBTemplateServiceFailureDelegate fDel)
     {
-        FBTemplateService service = new FBTemplateService();
-        service.Request(score, sDel, fDel);
+        new FBTemplateService().Request(score, sDel, fDel);
     }
 
     

@@ -17,8 +17,8 @@ public class SpecialItem : MonoBehaviour, IGameObject {
 	/// </summary>
 	public void create(SpecialItemType type) {
 		
-		mySM = ((GameObject)GameObject.Find("ManagerObject")).GetComponent(typeof(LinkedSpriteManager)) as LinkedSpriteManager;
-		gameManager = ((GameObject)GameObject.Find("ManagerObject")).GetComponent(typeof(GameManager)) as GameManager;
+		mySM = GameObject.Find("ManagerObject").GetComponent(typeof(LinkedSpriteManager)) as LinkedSpriteManager;
+		gameManager = GameObject.Find("ManagerObject").GetComponent(typeof(GameManager)) as GameManager;
 		
 		itemType = type;
 		

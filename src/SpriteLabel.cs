@@ -8,7 +8,7 @@ using System.Collections;
 public class SpriteLabel 
 {
 	LinkedSpriteManager spriteManager;
-	ArrayList digits;
+	ArrayList letters;
     
 	private Vector2 position;
 
@@ -28,7 +28,7 @@ public class SpriteLabel
 		this.spriteFont = spriteFont;
 		this.parent = parent;
 		this.gap = gap;
-		digits = new ArrayList();
+		letters = new ArrayList();
 		fontMap = new Hashtable();
 
 		int i = 0;
@@ -46,7 +46,6 @@ public class SpriteLabel
 		int k = 0;
 		for (int j=0;j<chars.Length;j++)
 		{
-			int arrayLenght = fontArray.Length;
 			bool indexFound = false;
 			int charIndex = 0;
 			char c = chars[j];
@@ -56,29 +55,29 @@ public class SpriteLabel
 				indexFound = true;
 			}
 			if(indexFound){
-				SingleAlpha counter;
+				SingleAlpha letter;
 				// Slots go by k, the drawn letter, both for reuse and for new letters.
-				if (digits.Count < k + 1)
+				if (letters.Count < k + 1)
 				{
-					counter = new SingleAlpha(spriteManager, new Vector3(position.x + gap * k, position.y, 0), spriteFont, fontArray.Length);
-					counter.parent = parent;
-					digits.Add(counter);
+					letter = new SingleAlpha(spriteManager, new Vector3(position.x + gap * k, position.y, 0), spriteFont, fontArray.Length);
+					letter.parent = parent;
+					letters.Add(letter);
 				}
 				else
 				{
-					counter = (SingleAlpha) digits[k];
+					letter = (SingleAlpha) letters[k];
 				}
-				counter.Set (charIndex);
-				counter.value = c;
+				letter.Set (charIndex);
+				letter.value = c;
 				k++;
 			}			
 		}	
 		// Slots left over from a longer earlier string are blanked with the space cell instead of
 		// being destroyed.
-		if(k < digits.Count){
-			for(int j = k; j < digits.Count; j ++){
+		if(k < letters.Count){
+			for(int j = k; j < letters.Count; j ++){
 				// fill the remaining fields with spaces
-				SingleAlpha alpha = (SingleAlpha) digits[j];
+				SingleAlpha alpha = (SingleAlpha) letters[j];
 				object o = fontMap[' '];
 				alpha.Set (int.Parse(o.ToString ()));
 			}
@@ -86,28 +85,28 @@ public class SpriteLabel
 	}
 	
 	public void destroy(){
-		foreach (SingleAlpha digit in digits)
+		foreach (SingleAlpha letter in letters)
 		{
-			digit.destroy();
+			letter.destroy();
 		}
-		digits.Clear();
-		// After destroy the label can't be reused; digits is null.
-		digits = null;
+		letters.Clear();
+		// After destroy the label can't be reused; letters is null.
+		letters = null;
 	}
 	
 	public void transform(){
-		foreach (SingleAlpha digit in digits)
+		foreach (SingleAlpha letter in letters)
 		{
-			digit.transform();
+			letter.transform();
 		}
 	}
 	
 	public void setPosition(Vector3 position){
 		int count = 0;
-		foreach (SingleAlpha digit in digits)
+		foreach (SingleAlpha letter in letters)
 		{
-			digit.position = new Vector3(position.x + gap * count, position.y, position.z);
-			digit.transform();
+			letter.position = new Vector3(position.x + gap * count, position.y, position.z);
+			letter.transform();
 			count++;
 		}
 	}

@@ -10,9 +10,9 @@ public class Sun : MonoBehaviour {
 	private Transform target;
 	
 	void Start() {
-		mySM = ((GameObject)GameObject.Find("ManagerObject")).GetComponent(typeof(LinkedSpriteManager)) as LinkedSpriteManager;	
+		mySM = GameObject.Find("ManagerObject").GetComponent(typeof(LinkedSpriteManager)) as LinkedSpriteManager;	
 		
-		target = ((GameObject)GameObject.Find("pig")).transform;
+		target = GameObject.Find("pig").transform;
 		mySprite = getSprite();
 		
 		reposition();

@@ -65,20 +65,20 @@ public class Toast
 
 	private Notification createNotification(string msg, float duration, GameObject prefab)
 	{
-		GameObject notification = (GameObject) GameObject.Instantiate(prefab);
-		Notification notificator = (Notification) notification.GetComponent(typeof(Notification));
-		notificator.configure(msg, duration, new Notification.NotificationFinishDelegate(this.lastFinished));
+		GameObject notificationObject = (GameObject) GameObject.Instantiate(prefab);
+		Notification notification = (Notification) notificationObject.GetComponent(typeof(Notification));
+		notification.configure(msg, duration, new Notification.NotificationFinishDelegate(this.lastFinished));
 		
-		return notificator;	
+		return notification;	
 	}
 	
 	private Notification createNotification(float duration, iTween.EaseType inEase, iTween.EaseType outEase, GameObject prefab)
 	{
-		GameObject notification = (GameObject) GameObject.Instantiate(prefab);
-		Notification notificator = (Notification) notification.GetComponent(typeof(Notification));
-		notificator.configure(duration, inEase, outEase, new Notification.NotificationFinishDelegate(this.lastFinished));
+		GameObject notificationObject = (GameObject) GameObject.Instantiate(prefab);
+		Notification notification = (Notification) notificationObject.GetComponent(typeof(Notification));
+		notification.configure(duration, inEase, outEase, new Notification.NotificationFinishDelegate(this.lastFinished));
 		
-		return notificator;	
+		return notification;	
 	}
 	
 	
