@@ -62,8 +62,8 @@ public class CameraScript : MonoBehaviour {
 	}
 	
 	public Vector3 getLightPositionFromTarget(Vector3 targetPosition) {
-		// The light follows the pig in x only; its height follows the platform median, not the
+		// The light follows the pig in x only; its height follows the platform mean, not the
 		// pig.
-		return new Vector3(targetPosition.x, LevelManager.PlatformYMedian + 4.8f, light.position.z);
+		return new Vector3(targetPosition.x, LevelManager.PlatformYMean + 4.8f, light.position.z);
 	}
 }

@@ -12,7 +12,7 @@ public class CameraScriptNormal : CameraScript {
 				cameraPosz =  cameraPosz > posIni.z? posIni.z:cameraPosz;
 				cameraPosz =  cameraPosz < maxCameraZ? maxCameraZ:cameraPosz;
 				camera.position = new Vector3(target.position.x + 2.3f, target.position.y + 0.5f, cameraPosz);
-				light.position = new Vector3(target.position.x, LevelManager.PlatformYMedian + 4.8f, light.position.z);
+				light.position = new Vector3(target.position.x, LevelManager.PlatformYMean + 4.8f, light.position.z);
 				isReset=false;
 			} else {
 				if ( special == SpecialEffect.OrbitOnce) {

@@ -164,10 +164,8 @@ public class HighScoreUI : BaseUI
 	
 	private float calcScrollYEndPosition(Touch evt)
 	{
-		float end = hsScrollPos.y + evt.deltaPosition.y *
-		Mathf.Sqrt(5+evt.deltaTime);			
-		
-		return end;
+		return hsScrollPos.y + evt.deltaPosition.y *
+		Mathf.Sqrt(5+evt.deltaTime);
 	}
 	
 	
@@ -198,8 +196,7 @@ public class HighScoreUI : BaseUI
 		//little bit delay until loading gone
 		yield return new WaitForSeconds(.1f);
 
-		HighScoreService service = new HighScoreService (HighScoreService.GlobalScoreType.daily);
-		service.Request (
+		new HighScoreService (HighScoreService.GlobalScoreType.daily).Request (
 			delegate(ArrayList result)
 			{
 				worldDaily = result;
@@ -228,8 +225,7 @@ public class HighScoreUI : BaseUI
 		//little bit delay until loading gone
 		yield return new WaitForSeconds(.1f);
 		
-		HighScoreService service = new HighScoreService (HighScoreService.GlobalScoreType.weekly);
-		service.Request (
+		new HighScoreService (HighScoreService.GlobalScoreType.weekly).Request (
 			delegate(ArrayList result)
 			{
 				worldWeekly = result;
@@ -258,8 +254,7 @@ public class HighScoreUI : BaseUI
 		//little bit delay until loading gone
 		yield return new WaitForSeconds(.1f);
 		
-		HighScoreService service = new HighScoreService (HighScoreService.GlobalScoreType.alltime);
-		service.Request (
+		new HighScoreService (HighScoreService.GlobalScoreType.alltime).Request (
 			delegate(ArrayList result)
 			{
 				worldAlltime = result;
@@ -501,30 +496,30 @@ public class HighScoreUI : BaseUI
 		if (localScores != null) 
 		{
 			float startX = 5;
-			float startY = 25;
+			float rowHeight = 25;
 			
 			float posY = 0;
-			int row = localScores.Count;
+			int rowCount = localScores.Count;
 			
 			hsScrollPos = GUI.BeginScrollView(new Rect(80, 88, 340, 190), 
 				scrollPos, 
-				new Rect(0, 0, 320, row * startY)); 
+				new Rect(0, 0, 320, rowCount * rowHeight)); 
 			
 			// Only about ten rows are drawn, starting one row above the first visible row. For
 			// example, offset 60 gives floor(60/25)=2, then 1, so rows 1 to 10 are drawn, capped
 			// at Count.
-			int fromRow =  Mathf.FloorToInt(hsScrollPos.y/startY);
+			int fromRow =  Mathf.FloorToInt(hsScrollPos.y/rowHeight);
 			
 			fromRow = (fromRow>=0)?fromRow:0;
 			fromRow = (fromRow>0)?fromRow-1:0;
 			
 			int toRow = fromRow + 10;
-			toRow = (row > toRow)?toRow:row;
+			toRow = (rowCount > toRow)?toRow:rowCount;
 			for (int c=fromRow;c<toRow;c++)
 			{
 				Hashtable item = (Hashtable)localScores[c];
 				
-				posY = startY * c;
+				posY = rowHeight * c;
 				
 				GUI.Label(new Rect(startX, posY, 200, 25), ((c+1) + ". " + item["name"]), normalBlack);
 				
@@ -545,28 +540,28 @@ public class HighScoreUI : BaseUI
 		if (scores != null) 
 		{
 			float startX = 0;
-			float startY = 25;
+			float rowHeight = 25;
 			
 			float posY = 0;
-			int row = scores.Count;
+			int rowCount = scores.Count;
 			
 			
 			hsScrollPos = GUI.BeginScrollView(new Rect(80, 88, 340, 190), 
 				scrollPos, 
-				new Rect(0, 0, 320, row * startY)); 
+				new Rect(0, 0, 320, rowCount * rowHeight)); 
 			
-			int fromRow =  Mathf.FloorToInt(hsScrollPos.y/startY);
+			int fromRow =  Mathf.FloorToInt(hsScrollPos.y/rowHeight);
 			
 			fromRow = (fromRow>=0)?fromRow:0;
 			fromRow = (fromRow>0)?fromRow-1:0;
 			
 			int toRow = fromRow + 10;
-			toRow = (row > toRow)?toRow:row;
+			toRow = (rowCount > toRow)?toRow:rowCount;
 			
 			for (int c=fromRow;c<toRow;c++)
 			{
 				Hashtable item = (Hashtable)scores[c];
-				posY = startY * c;
+				posY = rowHeight * c;
 				
 				string ranking = (c+1).ToString();
 				
@@ -593,34 +588,34 @@ public class HighScoreUI : BaseUI
 		if (localStats != null) 
 		{
 			float startX = 5;
-			float startY = 25;
+			float rowHeight = 25;
 			
 			float posY = 0;
-			int row = localStats.Count;
+			int rowCount = localStats.Count;
 			
 			hsScrollPos = GUI.BeginScrollView(new Rect(80, 88, 340, 190), 
 				scrollPos, 
-				new Rect(0, 0, 320, row * startY)); 
+				new Rect(0, 0, 320, rowCount * rowHeight)); 
 			
 			
 			
-			int fromRow =  Mathf.FloorToInt(hsScrollPos.y/startY);
+			int fromRow =  Mathf.FloorToInt(hsScrollPos.y/rowHeight);
 			
 			fromRow = (fromRow>=0)?fromRow:0;			
 			fromRow = (fromRow>0)?fromRow-1:0;
 			
 			int toRow = fromRow + 10;
-			toRow = (row > toRow)?toRow:row;
+			toRow = (rowCount > toRow)?toRow:rowCount;
 			
 			for (int c=fromRow;c<toRow;c++)
 			{
 				Hashtable item = (Hashtable)localStats[c];
 				
-				posY = startY * c;
+				posY = rowHeight * c;
 				
 				GUI.Label(new Rect(startX, posY, 180, 25), item["name"].ToString(), normalBlack);
 				
-				string obVal = string.Empty;
+				string valueText = string.Empty;
 				string unitVal = item["unit"].ToString();
 				
 				if (unitVal == "hms")
@@ -630,15 +625,15 @@ public class HighScoreUI : BaseUI
 					System.TimeSpan t = System.TimeSpan.FromSeconds( asSec );
 					
 					// For example, 90061 seconds shows as "1d 01h 01m 01s".
-					obVal = string.Format("{0:D1}d {1:D2}h {2:D2}m {3:D2}s", t.Days, t.Hours, t.Minutes, t.Seconds );
+					valueText = string.Format("{0:D1}d {1:D2}h {2:D2}m {3:D2}s", t.Days, t.Hours, t.Minutes, t.Seconds );
 				}
 				else
 				{
 					// Other units are appended after the raw value with a space.
-					obVal = item["value"].ToString() + " " + unitVal;
+					valueText = item["value"].ToString() + " " + unitVal;
 				}
 				
-				GUI.Label(new Rect(startX + 170, posY, 140, 25), obVal, normalWhite);
+				GUI.Label(new Rect(startX + 170, posY, 140, 25), valueText, normalWhite);
 			}	
 			GUI.EndScrollView(); 
 		}		

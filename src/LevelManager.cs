@@ -80,7 +80,7 @@ public class LevelManager : MonoBehaviour {
 	public static int nBirds = 1;
 	
 	public static float CurrentPlatformLevely;
-	public static float PlatformYMedian;
+	public static float PlatformYMean;
 	public float deepestYLevel;
 	
 	public virtual void init() {

@@ -46,17 +46,17 @@ public class LevelManagerNormal : LevelManager {
 		sun.AddComponent(typeof(Sun));
 		
 		for(int i = 0; i < nClouds; i++) {
-			GameObject clou = new GameObject();
-			clou.AddComponent(typeof(Cloud));
-			clouds[i] = clou;
-			clou = null;
+			GameObject cloud = new GameObject();
+			cloud.AddComponent(typeof(Cloud));
+			clouds[i] = cloud;
+			cloud = null;
 		}
 		
 		for(int i = 0; i < nBirds; i++) {
-			GameObject bir = new GameObject();
-			bir.AddComponent(typeof(Bird));
-			birds[i] = bir;
-			bir = null;
+			GameObject bird = new GameObject();
+			bird.AddComponent(typeof(Bird));
+			birds[i] = bird;
+			bird = null;
 		}	
 	
 	}
@@ -79,7 +79,7 @@ public class LevelManagerNormal : LevelManager {
 		bool levelHasAntiFire = false;
 		bool platformHasItem = false;
 		
-		PlatformYMedian = 0f;
+		PlatformYMean = 0f;
 		
 		for(int i = 0; i <= noOfPlatforms; i++) {
 			bool isEndPlatform = i == noOfPlatforms ? true : false;
@@ -119,7 +119,7 @@ public class LevelManagerNormal : LevelManager {
 			}
 			
 			// Running mean of platform heights in this level: after heights 0, 0.1, 0.2 it is 0.1.
-			PlatformYMedian = (PlatformYMedian * i + posY) / (i+1);
+			PlatformYMean = (PlatformYMean * i + posY) / (i+1);
 			CurrentPlatformLevely = posY;
 			
 			// Reads the position before it is set below, so this uses the prefab's own height, not
@@ -164,11 +164,11 @@ public class LevelManagerNormal : LevelManager {
 			
 			// A power-up type is eligible again only once its levels-apart count has passed since
 			// it last appeared.
-			int superItemAway = levelOfLastFlyItem + flyItemLevelsAway;
+			int firstAllowedLevel = levelOfLastFlyItem + flyItemLevelsAway;
 			
 			// At most one power-up per level and per platform, as each branch sets both flags;
 			// debugging bypasses this, as || binds last.
-			if(!levelHasSuperItem && !platformHasItem && r > 0.3f && level >= superItemAway && !gameManager.isTutorial || Configuration.isDebugging) {
+			if(!levelHasSuperItem && !platformHasItem && r > 0.3f && level >= firstAllowedLevel && !gameManager.isTutorial || Configuration.isDebugging) {
 				levelHasSuperItem = true;
 				platformHasItem = true;
 				levelOfLastFlyItem = level;
@@ -184,9 +184,9 @@ public class LevelManagerNormal : LevelManager {
 			
 			r = Random.value;
 			
-			superItemAway = levelOfLastBigPigItem + bigPigItemLevelsAway;
+			firstAllowedLevel = levelOfLastBigPigItem + bigPigItemLevelsAway;
 			
-			if(!levelHasSuperItem && !platformHasItem && r > 0.3f && level >= superItemAway && !gameManager.isTutorial || (Configuration.isDebugging || gameManager.isTutorial && level == 2 && isEndPlatform)) {
+			if(!levelHasSuperItem && !platformHasItem && r > 0.3f && level >= firstAllowedLevel && !gameManager.isTutorial || (Configuration.isDebugging || gameManager.isTutorial && level == 2 && isEndPlatform)) {
 				levelHasSuperItem = true;
 				platformHasItem = true;
 				levelOfLastBigPigItem = level;
@@ -207,9 +207,9 @@ public class LevelManagerNormal : LevelManager {
 			
 			r = Random.value;
 			
-			superItemAway = levelOfLastHeartItem + heartItemLevelsAway;
+			firstAllowedLevel = levelOfLastHeartItem + heartItemLevelsAway;
 			
-			if(!levelHasSuperItem && !platformHasItem && r > 0.2f && level >= superItemAway && !gameManager.isTutorial || (Configuration.isDebugging || gameManager.isTutorial && level == 2 && isEndPlatform && !GameManager.IsReplayingTutorial)) {
+			if(!levelHasSuperItem && !platformHasItem && r > 0.2f && level >= firstAllowedLevel && !gameManager.isTutorial || (Configuration.isDebugging || gameManager.isTutorial && level == 2 && isEndPlatform && !GameManager.IsReplayingTutorial)) {
 				levelHasSuperItem = true;
 				platformHasItem = true;
 				

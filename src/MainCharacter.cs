@@ -89,14 +89,14 @@ public class MainCharacter : MonoBehaviour
 
 		UVAnimation uvAnim = new UVAnimation();
 		uvAnim.BuildUVAnim(mySM.PixelCoordToUVCoord((int)Atlas.PigWalk.x, (int)Atlas.PigWalk.y),
-		                   mySM.PixelSpaceToUVSpace((int)Atlas.PigWalk.width, (int)Atlas.PigWalk.height), (int)2, (int)1, (int)2, 15.0f);
+		                   mySM.PixelSpaceToUVSpace((int)Atlas.PigWalk.width, (int)Atlas.PigWalk.height), 2, 1, 2, 15.0f);
 		uvAnim.name = MainCharacter.Walk;
 		uvAnim.loopCycles = 999999;
 		mySprite.AddAnimation(uvAnim);
 
 		UVAnimation uvAnimAF = new UVAnimation();
 		uvAnimAF.BuildUVAnim(mySM.PixelCoordToUVCoord((int)Atlas.PigWalkAF.x, (int)Atlas.PigWalkAF.y),
-		                   mySM.PixelSpaceToUVSpace((int)Atlas.PigWalkAF.width, (int)Atlas.PigWalkAF.height), (int)2, (int)1, (int)2, 15.0f);
+		                   mySM.PixelSpaceToUVSpace((int)Atlas.PigWalkAF.width, (int)Atlas.PigWalkAF.height), 2, 1, 2, 15.0f);
 		uvAnimAF.name = MainCharacter.WalkAF;
 		uvAnimAF.loopCycles = 999999;
 		mySprite.AddAnimation(uvAnimAF);
@@ -104,21 +104,21 @@ public class MainCharacter : MonoBehaviour
 
 		UVAnimation jumpUVAnim = new UVAnimation();
 		jumpUVAnim.BuildUVAnim(mySM.PixelCoordToUVCoord((int)Atlas.PigJump.x, (int)Atlas.PigJump.y),
-		                   mySM.PixelSpaceToUVSpace((int)Atlas.PigJump.width, (int)Atlas.PigJump.height), (int)1, (int)1, (int)1, 1.0f);
+		                   mySM.PixelSpaceToUVSpace((int)Atlas.PigJump.width, (int)Atlas.PigJump.height), 1, 1, 1, 1.0f);
 		jumpUVAnim.name = MainCharacter.Jump;
 		jumpUVAnim.loopCycles = 1;
 		mySprite.AddAnimation(jumpUVAnim);
 
 		UVAnimation jumpUVAnimAF = new UVAnimation();
 		jumpUVAnimAF.BuildUVAnim(mySM.PixelCoordToUVCoord((int)Atlas.PigJumpAF.x, (int)Atlas.PigJumpAF.y),
-		                       mySM.PixelSpaceToUVSpace((int)Atlas.PigJumpAF.width, (int)Atlas.PigJumpAF.height), (int)1, (int)1, (int)1, 1.0f);
+		                       mySM.PixelSpaceToUVSpace((int)Atlas.PigJumpAF.width, (int)Atlas.PigJumpAF.height), 1, 1, 1, 1.0f);
 		jumpUVAnimAF.name = MainCharacter.JumpAF;
 		jumpUVAnimAF.loopCycles = 1;
 		mySprite.AddAnimation(jumpUVAnimAF);
 
 		UVAnimation deadAnim = new UVAnimation();
 		deadAnim.BuildUVAnim(mySM.PixelCoordToUVCoord((int)Atlas.PigDead.x, (int)Atlas.PigDead.y),
-		                   mySM.PixelSpaceToUVSpace((int)Atlas.PigDead.width, (int)Atlas.PigDead.height), (int)1, (int)1, (int)1, 1.0f);
+		                   mySM.PixelSpaceToUVSpace((int)Atlas.PigDead.width, (int)Atlas.PigDead.height), 1, 1, 1, 1.0f);
 		deadAnim.name = MainCharacter.Dead;
 		deadAnim.loopCycles = 1;
 		mySprite.AddAnimation(deadAnim);
@@ -162,8 +162,7 @@ public class MainCharacter : MonoBehaviour
 	
 	void Update()
 	{
-		State gameState = GameManager.GameState;
-		if(gameState == State.Playing)
+		if(GameManager.GameState == State.Playing)
 		{
 			// Height of the character above the last floor it hit. isUnderLevel() compares this to
 			// collisionLevelAllowed (2.2), and jumping, landing and walking force all stop once it
@@ -173,17 +172,17 @@ public class MainCharacter : MonoBehaviour
 			int touchesCount = 0;
 			Touch singleTouch = new Touch();
 			bool gotTouch = false;
-			foreach (Touch singleTouchLoop in Input.touches)
+			foreach (Touch touch in Input.touches)
 			{
 				gotTouch = true;
 
-				if (singleTouchLoop.phase != TouchPhase.Ended && singleTouchLoop.phase != TouchPhase.Canceled)
+				if (touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
 				{
-					singleTouch = singleTouchLoop;
+					singleTouch = touch;
 					touchesCount++;
 				}
 
-				if (singleTouchLoop.phase == TouchPhase.Ended || singleTouchLoop.phase == TouchPhase.Canceled)
+				if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 				{
 					sameTouch = false;
 				}
@@ -214,13 +213,13 @@ public class MainCharacter : MonoBehaviour
 
 			if (touchesCount > 0)
 			{
-				float relativeTouchArea = 0f;
+				float relativeTouchY = 0f;
 
 				if (gotTouch)
 				{
 					// Scales the touch y from screen pixels to the native resolution height, so
 					// touchMinY (40) applies the same on every screen size.
-					relativeTouchArea = singleTouch.position.y * (Configuration.NativeResolution.y / Screen.height);
+					relativeTouchY = singleTouch.position.y * (Configuration.NativeResolution.y / Screen.height);
 				}
 				else if (useMousePosition)
 				{
@@ -228,20 +227,20 @@ public class MainCharacter : MonoBehaviour
 					// Mouse input is scaled to a fixed 320-unit height instead of the native
 					// resolution used for touches.
 					float mousePositionScale = 320f / Screen.height;
-					relativeTouchArea = mousePosition.y * mousePositionScale;
+					relativeTouchY = mousePosition.y * mousePositionScale;
 				}
 
 				// sameTouch makes one press give one jump. It is cleared only when a touch ends or
 				// is cancelled, or the mouse button is released. Taps in the bottom 40 units are
 				// ignored.
-				if (relativeTouchArea > touchMinY && !sameTouch)
+				if (relativeTouchY > touchMinY && !sameTouch)
 				{
 					sameTouch = true;
 
 					// The jump strength comes from the tap height minus the height above the
-					// floor, so a higher tap gives a higher jump. jumpAcceleration takes the
+					// floor, so a higher tap gives a higher jump. jumpVelocity takes the
 					// square root of this, and a distance below zero gives NaN.
-					flingForce = jumpAcceleration(relativeTouchArea - collisionLevel);
+					flingForce = jumpVelocity(relativeTouchY - collisionLevel);
 
 					if (canSingleJump)
 					{
@@ -412,7 +411,7 @@ public class MainCharacter : MonoBehaviour
 	/// <summary>
 	/// The formula is sqrt(2·9.8·d)/12. For d = 5.2 this gives sqrt(101.92)/12 ≈ 0.84.
 	/// </summary>
-	public float jumpAcceleration(float distance)
+	public float jumpVelocity(float distance)
 	{
 		return Mathf.Sqrt(19.6f*distance)/12f;
 	}
@@ -429,7 +428,7 @@ public class MainCharacter : MonoBehaviour
 		switch(type) 
 		{
 		case PigTypeOfDeath.FellFire: 
-			updateSpriteAnim("dead");
+			updateSpriteAnim(MainCharacter.Dead);
 			gameManager.SendMessage("OnFire", SendMessageOptions.DontRequireReceiver);
 			statsManager.landedFire++;
 			// Tweening to scale 1 also undoes the giant size, and it ends by calling freeze(),
@@ -437,7 +436,7 @@ public class MainCharacter : MonoBehaviour
 			freezeIn(1f);
 			break;
 		case PigTypeOfDeath.FellRavine:
-			updateSpriteAnim("dead");
+			updateSpriteAnim(MainCharacter.Dead);
 			gameManager.SendMessage("OnFall", SendMessageOptions.DontRequireReceiver);
 			statsManager.fellRavine++;
 			freezeIn(0.5f);

@@ -113,15 +113,15 @@ public class Platform : MonoBehaviour {
 		int scaleX = (int)transform.localScale.x;
 		float decorationSpaces = scaleX * LevelManager.objectDensity;
 		// Example: scale 7 with density 0.8 gives 5.6, which rounds to 6 decoration slots.
-		int items = Mathf.RoundToInt(decorationSpaces);
+		int slots = Mathf.RoundToInt(decorationSpaces);
 		
 		// make sure to decorate symetrically 
-		if (items % 2 != 0) {
-			items ++;
+		if (slots % 2 != 0) {
+			slots ++;
 		}
 				
 		// Counts above 10 fall to default and leave decoration null, so the platform stays bare.
-		switch(items) {
+		switch(slots) {
 		case 0:
 			break;
 		case 2:
@@ -150,14 +150,14 @@ public class Platform : MonoBehaviour {
 			break;
 		case 10:
 			// Roughly 60% tree and flowers, 20% farm and flowers, 20% tree beside a farm.
-			float minorNumber = UnityEngine.Random.value;
-			if (minorNumber >= 0 && minorNumber < 0.6f) {
+			float layoutRoll = UnityEngine.Random.value;
+			if (layoutRoll >= 0 && layoutRoll < 0.6f) {
 				decoration = new GameObject[4];
 				decoration[0] = addTree(UnityEngine.Random.Range(-2f, 4f));
 				decoration[1] = addFlower(UnityEngine.Random.Range(-4f, -2f));
 				decoration[2] = addFlower(UnityEngine.Random.Range(-1f, 1f));
 				decoration[3] = addFlower(UnityEngine.Random.Range(2f, 4f));
-			} else if (minorNumber >= 0.6f && minorNumber < 0.8f) {
+			} else if (layoutRoll >= 0.6f && layoutRoll < 0.8f) {
 				decoration = new GameObject[4];
 				decoration[0] = addFarm(UnityEngine.Random.Range(0f, 3f));
 				decoration[1] = addFlower(UnityEngine.Random.Range(-4f, -2f));
@@ -196,11 +196,11 @@ public class Platform : MonoBehaviour {
 		item = null;
 		
 		// first number
-		string number = level.ToString()[0].ToString();
-		string secondNumber = string.Empty;
+		string firstDigit = level.ToString()[0].ToString();
+		string secondDigit = string.Empty;
 		
 		if (level.ToString().Length > 1) {
-			secondNumber = level.ToString()[1].ToString();
+			secondDigit = level.ToString()[1].ToString();
 		}
 		
 		// sign number position
@@ -212,17 +212,17 @@ public class Platform : MonoBehaviour {
 				
 		number1 = new GameObject();
 		item = number1.AddComponent(typeof(DeadObject)) as DeadObject;
-		item.add(0.33f, Atlas.getNumber(number));
+		item.add(0.33f, Atlas.getNumber(firstDigit));
 		number1.transform.position = new Vector3(transform.position.x + x, transform.position.y + y, transform.position.z + 0.59f);
 		item.drawLayer();
 		item = null;
 			
-		if (secondNumber != string.Empty) {
+		if (secondDigit != string.Empty) {
 					
 			// second number
 			number2 = new GameObject();
 			item = number2.AddComponent(typeof(DeadObject)) as DeadObject;
-			item.add(0.33f, Atlas.getNumber(secondNumber));
+			item.add(0.33f, Atlas.getNumber(secondDigit));
 			// The second digit is placed 0.2 units right of the first.
 			number2.transform.position = new Vector3(transform.position.x + x + 0.2f, transform.position.y + y, transform.position.z + 0.59f);
 			item.drawLayer();
@@ -249,8 +249,8 @@ public class Platform : MonoBehaviour {
 		DeadObject item = tree.AddComponent(typeof(DeadObject)) as DeadObject;
 		
 		// randomize tree type
-		int t = UnityEngine.Random.Range(1, 3);
-		switch(t) {
+		int treeType = UnityEngine.Random.Range(1, 3);
+		switch(treeType) {
 		case 1:
 			item.add(3, Atlas.Tree1);
 			break;
@@ -282,8 +282,8 @@ public class Platform : MonoBehaviour {
 		DeadObject item = flower.AddComponent(typeof(DeadObject)) as DeadObject;
 		
 		// randomize flower type
-		int t = UnityEngine.Random.Range(1, 6);
-		switch(t) {
+		int flowerType = UnityEngine.Random.Range(1, 6);
+		switch(flowerType) {
 		case 1:
 			item.add(1, Atlas.Flower1);
 			break;
@@ -340,34 +340,34 @@ public class Platform : MonoBehaviour {
 	public void addSpecialItem(SpecialItemType type, float x, float y) {
 	
 		GameObject item = new GameObject();
-		SpecialItem it = (SpecialItem) item.AddComponent(typeof(SpecialItem));
+		SpecialItem specialItem = (SpecialItem) item.AddComponent(typeof(SpecialItem));
 		SphereCollider trigger = (SphereCollider) item.AddComponent(typeof(SphereCollider));
 		// A trigger collider so the character passes through and SpecialItem gets OnTriggerEnter.
 		trigger.isTrigger = true;
 
 		switch(type) {
         case SpecialItemType.Antifire:
-			it.create(SpecialItemType.Antifire);
+			specialItem.create(SpecialItemType.Antifire);
 			item.transform.position = new Vector3(x, transform.position.y + y, 0);
             break;
         case SpecialItemType.Wings:
-            it.create(SpecialItemType.Wings);
+            specialItem.create(SpecialItemType.Wings);
             item.transform.position = new Vector3(x, transform.position.y + y, 0);
             break;
         case SpecialItemType.FatPig:
-            it.create(SpecialItemType.FatPig);
+            specialItem.create(SpecialItemType.FatPig);
             item.transform.position = new Vector3(x, transform.position.y + y, 0);
             break;
 		case SpecialItemType.Heart:
-			it.create(SpecialItemType.Heart);
+			specialItem.create(SpecialItemType.Heart);
 			item.transform.position = new Vector3(x, transform.position.y + y, 0);
 			break;
         }
 		
-		it.drawLayer();
+		specialItem.drawLayer();
 		
 		specials.Add (item);
-		it = null;
+		specialItem = null;
 		item = null;
 	}
 	
@@ -388,7 +388,7 @@ public class Platform : MonoBehaviour {
 		GameObject item = new GameObject();
 		// type must be a component type implementing IGameObject, or the cast throws.
 		IGameObject enemy = (IGameObject)item.AddComponent(type);
-		BoxCollider trigger = (BoxCollider) item.AddComponent(typeof(BoxCollider));
+		item.AddComponent(typeof(BoxCollider));
 		
 		enemy.create(spriteManager, new Vector3(x, transform.position.y + 1.4f, transform.position.z));
 		enemy.drawLayer();
@@ -397,7 +397,6 @@ public class Platform : MonoBehaviour {
 		item.transform.parent = transform;
 		item = null;
 		enemy = null;
-		trigger = null;
 	}
 
 	/// <summary>
@@ -427,30 +426,30 @@ public class Platform : MonoBehaviour {
 		}
 		
 		if (number1 != null) {
-			DeadObject num = number1.GetComponent(typeof(DeadObject)) as DeadObject;
-			num.remove();
-			num = null;
+			DeadObject digit = number1.GetComponent(typeof(DeadObject)) as DeadObject;
+			digit.remove();
+			digit = null;
 			Destroy(number1);
 			number1 = null;
 		}
 
 		if (number2 != null) {
-			DeadObject num = number2.GetComponent(typeof(DeadObject)) as DeadObject;
-			num.remove();
-			num = null;
+			DeadObject digit = number2.GetComponent(typeof(DeadObject)) as DeadObject;
+			digit.remove();
+			digit = null;
 			Destroy(number2);
 			number2 = null;
 		}
 		
         foreach(GameObject item in specials) {
-            IGameObject s = (IGameObject)item.GetComponent(typeof(IGameObject)) as IGameObject;
+            IGameObject s = (IGameObject)item.GetComponent(typeof(IGameObject));
 			s.remove();
 			Destroy(item);
 			s = null;
         }
 
 		foreach(GameObject item in enemies) {
-            IGameObject s = (IGameObject)item.GetComponent(typeof(IGameObject)) as IGameObject;
+            IGameObject s = (IGameObject)item.GetComponent(typeof(IGameObject));
 			s.remove();
 			Destroy(item);
 			s = null;

@@ -39,7 +39,7 @@ class ScrollingPlane: MonoBehaviour
 		if (ready) {
 			// The layer sinks a quarter unit per level; currentLevel/4 is integer division if the
 			// level is an int.
-			ypos = LevelManager.PlatformYMedian - (GameManager.Instance.currentLevel/4) + offsety;
+			ypos = LevelManager.PlatformYMean - (GameManager.Instance.currentLevel/4) + offsety;
 		    iTween.MoveUpdate(gameObject, new Vector3(target.transform.position.x + offsetx, ypos, z), 4);
 			// Texture offset follows world x times speed, so a smaller speed scrolls slower and
 			// looks farther away.
