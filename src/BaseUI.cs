@@ -388,7 +388,7 @@ public class BaseUI : MonoBehaviour
     private void renderAlert()
     {
         BeginUIResizing();
-        GUI.Window(0, new Rect(0, 0, 480, 320), drawAlertWindow, bgUIMessage);
+        GUI.Window(0, new Rect(0, 0, Configuration.NativeResolution.x, Configuration.NativeResolution.y), drawAlertWindow, bgUIMessage);
         EndUIResizing();
     }
 

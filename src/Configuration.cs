@@ -60,8 +60,7 @@ public static class Configuration {
 			setSoundFx(true);
 		}/*if*/
 		
-		bool isOn = PlayerPrefs.GetInt(PREF_SOUND_ON) == 1;
-		return isOn;
+		return PlayerPrefs.GetInt(PREF_SOUND_ON) == 1;
 	}/*soundOn*/
 	
 	public static void setSoundFx(bool value) {
@@ -73,8 +72,7 @@ public static class Configuration {
 			setMusic(true);
 		}/*if*/
 		
-		bool isOn = PlayerPrefs.GetInt(MUSIC_ON) == 1;
-		return isOn;
+		return PlayerPrefs.GetInt(MUSIC_ON) == 1;
 	}/*musicOn*/
 	
 	public static void setMusic(bool value) {
@@ -624,7 +622,7 @@ public static class Configuration {
 						case StatOperation.greaterorequal:
 							if (statvalue >= trigger) {
 								isUnlocked = true;
-								tag["unlocked"] = (int) 1;
+								tag["unlocked"] = 1;
 							}
 							break;
 						case StatOperation.minororequal:
@@ -632,7 +630,7 @@ public static class Configuration {
 							// from meeting an "at most" trigger.
 							if (statvalue > 0 && statvalue <= trigger) {
 								isUnlocked = true;
-								tag["unlocked"] = (int) 1;
+								tag["unlocked"] = 1;
 							}
 							break;
 					}

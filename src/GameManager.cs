@@ -55,8 +55,7 @@ public class GameManager : MonoBehaviour {
 		
 		
 		// The tutorial runs by default until gameOver stores 0 after a non-tutorial game.
-		int showTutorial = PlayerPrefs.GetInt(Configuration.PrefsShowTutorial, 1);
-		if ( showTutorial == 1) {
+		if (PlayerPrefs.GetInt(Configuration.PrefsShowTutorial, 1) == 1) {
 			isTutorial = true;
 			tutorialScript = (Tutorial) manager.GetComponent(typeof(Tutorial));
 			tutorialScript.enabled = true;
@@ -87,8 +86,7 @@ public class GameManager : MonoBehaviour {
 				if (isTutorial) {
 					gameUI.disableUI();
 					gameUI.showLoading();
-					GameUI ui = (GameUI)gameUI;
-					StartCoroutine(ui.restartNow()); 
+					StartCoroutine(((GameUI)gameUI).restartNow()); 
 					GameState = State.GameOver;
 				} else {
             		GameState = State.Continue;

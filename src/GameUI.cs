@@ -101,7 +101,7 @@ public class GameUI : BaseGameUI
     /// Vertical position of the falling tear on the continue screen; it moves from _tearYini to
     /// _tearYend and then wraps back to the start.
     /// </summary>
-    private float _tearY = 175f;
+    private float _tearY = _tearYini;
 
     private const float _tearYini = 175f;
 
@@ -305,7 +305,7 @@ public class GameUI : BaseGameUI
         {
             // Centered in the resized native coordinates; it is drawn as a button so it takes
             // clicks while loading.
-            GUI.Button(new Rect((float)(Configuration.NativeResolution.x / 2 - bt_loading.width / 2), (float)(Configuration.NativeResolution.y / 2 - bt_loading.height / 2), (float)bt_loading.width, (float)bt_loading.height), bt_loading);
+            GUI.Button(new Rect(Configuration.NativeResolution.x / 2 - bt_loading.width / 2, Configuration.NativeResolution.y / 2 - bt_loading.height / 2, bt_loading.width, bt_loading.height), bt_loading);
         }
         EndUIResizing();
         base.OnGUI();
@@ -331,16 +331,16 @@ public class GameUI : BaseGameUI
         GUI.Label(new Rect(0f, 230f, 480f, 30f), "Level: " + gameManager.currentLevel + "   Score: " + scoreManager.currentScore, continueStatsStyle);
         GUI.Box(new Rect(0f, 80f, continue_bubble.width, continue_bubble.height), continue_bubble);
         // "..." stays as the text for any death type other than fire or ravine.
-        string text = "...";
+        string bubbleText = "...";
         if (!gameManager.willContinue)
         {
             if (gameManager.mainCharacter.typeOfDeath == PigTypeOfDeath.FellFire)
             {
-                text = Strings.JUMPY_FELL_FIRE;
+                bubbleText = Strings.JUMPY_FELL_FIRE;
             }
             else if (gameManager.mainCharacter.typeOfDeath == PigTypeOfDeath.FellRavine)
             {
-                text = "Jumpy Fell into a Ravine!";
+                bubbleText = "Jumpy Fell into a Ravine!";
             }
             GUI.Box(new Rect(0f, 125f, continue_sad.width, continue_sad.height), continue_sad);
             GUI.Box(new Rect(Configuration.NativeResolution.x / 2f + 30f, _tearY, continue_tear.width, continue_tear.height), continue_tear);
@@ -348,20 +348,20 @@ public class GameUI : BaseGameUI
             // OnGUI runs (it can run several times per frame), not on time; 30 units take about
             // 100 calls.
             _tearY += 0.3f;
-            if (_tearY > 205f)
+            if (_tearY > _tearYend)
             {
-                _tearY = 175f;
+                _tearY = _tearYini;
             }
         }
         else
         {
-            text = "Hooooorray!!";
+            bubbleText = "Hooooorray!!";
             GUI.Box(new Rect(0f, 125f, continue_happy.width, continue_happy.height), continue_happy);
         }
-        GUI.Label(new Rect(5f, 80f, 480f, 60f), text, continueBubbleStyle);
+        GUI.Label(new Rect(5f, 80f, 480f, 60f), bubbleText, continueBubbleStyle);
         if (!gameManager.willContinue)
         {
-            if (GUI.Button(new Rect(Configuration.NativeResolution.x / 2f - (float)bt_game_over.width, 260f, bt_game_over.width, bt_game_over.height), bt_game_over))
+            if (GUI.Button(new Rect(Configuration.NativeResolution.x / 2f - bt_game_over.width, 260f, bt_game_over.width, bt_game_over.height), bt_game_over))
             {
                 UIClickManaged(delegate
                 {
@@ -413,18 +413,18 @@ public class GameUI : BaseGameUI
     }
 
     /// <summary>
-    /// num is negative, so every "y - num" moves the game-over layout 15 units down, e.g. 200 -
-    /// (-15) = 215.
+    /// yOffset is negative, so every "y - yOffset" moves the game-over layout 15 units down, e.g.
+    /// 200 - (-15) = 215.
     /// </summary>
     private void renderGameOver()
     {
-        int num = -15;
-        GUI.Box(new Rect(0f, 0 - num, 480f, 320f), bg_gameover);
-        GUI.Box(new Rect(30f, 200 - num, bg_gameover_text.width, bg_gameover_text.height), bg_gameover_text);
-        GUI.Box(new Rect(0f, 0 - num, 480f, 320f), bg_mono);
-        GUI.Label(new Rect(200f, 40 - num, 50f, 20f), "Name:", textNormalBlack);
-        GUI.Label(new Rect(200f, 55 - num, 120f, 31f), Configuration.playerName, textWhiteSmall);
-        if (GUI.Button(new Rect(190f, 90 - num, 76f, 27f), bt_editname))
+        int yOffset = -15;
+        GUI.Box(new Rect(0f, 0 - yOffset, 480f, 320f), bg_gameover);
+        GUI.Box(new Rect(30f, 200 - yOffset, bg_gameover_text.width, bg_gameover_text.height), bg_gameover_text);
+        GUI.Box(new Rect(0f, 0 - yOffset, 480f, 320f), bg_mono);
+        GUI.Label(new Rect(200f, 40 - yOffset, 50f, 20f), "Name:", textNormalBlack);
+        GUI.Label(new Rect(200f, 55 - yOffset, 120f, 31f), Configuration.playerName, textWhiteSmall);
+        if (GUI.Button(new Rect(190f, 90 - yOffset, 76f, 27f), bt_editname))
         {
             UIClickManagedLater(delegate
             {
@@ -437,21 +437,21 @@ public class GameUI : BaseGameUI
         {
             Configuration.playerName = keyboard.text;
         }
-        if (GUI.Button(new Rect(213f, 182 - num, 123f, 47f), shareScore))
+        if (GUI.Button(new Rect(213f, 182 - yOffset, 123f, 47f), shareScore))
         {
             UIClickManaged(delegate
             {
                 shareScoreEng();
             });
         }
-        if (GUI.Button(new Rect(336f, 182 - num, 47f, 47f), submitHeyzap))
+        if (GUI.Button(new Rect(336f, 182 - yOffset, 47f, 47f), submitHeyzap))
         {
             UIClickManaged(delegate
             {
                 HeyzapLib.checkin("I just scored {SCORE} in Pig Rush. Think you can beat it?".Replace("{SCORE}", ScoreManager.Instance.currentScore.ToString()));
             });
         }
-        if (GUI.Button(new Rect(380f, 182 - num, 47f, 47f), submitFacebook))
+        if (GUI.Button(new Rect(380f, 182 - yOffset, 47f, 47f), submitFacebook))
         {
             UIClickManaged(delegate
             {
@@ -464,21 +464,21 @@ public class GameUI : BaseGameUI
         }
         // Menu and play again run the score check and submit first, then load the scene through
         // the delegate they pass in.
-        if (GUI.Button(new Rect(186f, 231 - num, 124f, 54f), bt_menu))
+        if (GUI.Button(new Rect(186f, 231 - yOffset, 124f, 54f), bt_menu))
         {
             disableUI();
             showLoading();
             StartCoroutine(manageScoresAnd(ViewManager.getInstance().LoadMainMenu));
             AndroidNativeInterface.FlurryLogEventCall(FlurryEvent.BTN_MENU);
         }
-        GUI.DrawTexture(new Rect(210f, 130 - num, 238f, 43f), total_score_bg);
-        GUI.Label(new Rect(319f, 40 - num, 100f, 20f), "You scored:", textNormalBlack);
-        GUI.Label(new Rect(321f, 52 - num, 145f, 31f), scoreManager.currentScore.ToString(), textBlackBig);
-        GUI.Label(new Rect(319f, 86 - num, 76f, 20f), "Best score:", textNormalBlack);
-        GUI.Label(new Rect(321f, 100 - num, 100f, 31f), StatsManager.BestScoreString, textBlackMedium);
-        GUI.Label(new Rect(225f, 140 - num, 120f, 20f), "Total points:", textNormalBlack);
-        GUI.Label(new Rect(326f, 140 - num, 100f, 20f), StatsManager.CumulativeScoreString, textBlackSmallRight);
-        if (GUI.Button(new Rect(309f, 231 - num, 146f, 55f), bt_playagain))
+        GUI.DrawTexture(new Rect(210f, 130 - yOffset, 238f, 43f), total_score_bg);
+        GUI.Label(new Rect(319f, 40 - yOffset, 100f, 20f), "You scored:", textNormalBlack);
+        GUI.Label(new Rect(321f, 52 - yOffset, 145f, 31f), scoreManager.currentScore.ToString(), textBlackBig);
+        GUI.Label(new Rect(319f, 86 - yOffset, 76f, 20f), "Best score:", textNormalBlack);
+        GUI.Label(new Rect(321f, 100 - yOffset, 100f, 31f), StatsManager.BestScoreString, textBlackMedium);
+        GUI.Label(new Rect(225f, 140 - yOffset, 120f, 20f), "Total points:", textNormalBlack);
+        GUI.Label(new Rect(326f, 140 - yOffset, 100f, 20f), StatsManager.CumulativeScoreString, textBlackSmallRight);
+        if (GUI.Button(new Rect(309f, 231 - yOffset, 146f, 55f), bt_playagain))
         {
             disableUI();
             showLoading();
@@ -507,8 +507,7 @@ public class GameUI : BaseGameUI
 
     private void shareScoreEng()
     {
-        string text = "I just scored " + ScoreManager.Instance.currentScore + " in #PigRush for #iPhone #iPod #iPad and #Android. Think you can beat it? http://www.game-site.example @samplegame";
-        AndroidNativeInterface.ShareItCall(text);
+        AndroidNativeInterface.ShareItCall("I just scored " + ScoreManager.Instance.currentScore + " in #PigRush for #iPhone #iPod #iPad and #Android. Think you can beat it? http://www.game-site.example @samplegame");
     }
 
     private void shareScoreChinese()
@@ -518,8 +517,7 @@ public class GameUI : BaseGameUI
 
     private void submitHighScoreWithFBConnect()
     {
-        int currentScore = scoreManager.currentScore;
-        SocialManager.getInstance().GetFacebookTemplate(currentScore, fbTemplateSuccess, fbTemplateFailure);
+        SocialManager.getInstance().GetFacebookTemplate(scoreManager.currentScore, fbTemplateSuccess, fbTemplateFailure);
     }
 
     private void fbTemplateSuccess(string template)

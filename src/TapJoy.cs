@@ -37,7 +37,7 @@ public class TapJoy{
 	bool didReceiveGetTapPointsDataFailStatus;
 	bool didReceiveSpendTapPointsDataStatus;
 	bool didReceiveSpendTapPointsDataFailStatus;
-	bool didReceiveAwardTapPointsDataDataStatus;
+	bool didReceiveAwardTapPointsDataStatus;
 	bool didReceiveAwardTapPointsDataFailStatus;
 
 	public bool isEnabled;
@@ -293,9 +293,9 @@ public class TapJoy{
 			}
 
 			if (queryAwardPoints) {
-				didReceiveAwardTapPointsDataDataStatus = tapjoyConnectInstance.Call<bool> ("didReceiveAwardTapPointsData");
+				didReceiveAwardTapPointsDataStatus = tapjoyConnectInstance.Call<bool> ("didReceiveAwardTapPointsData");
 				didReceiveAwardTapPointsDataFailStatus = tapjoyConnectInstance.Call<bool> ("didReceiveAwardTapPointsDataFail");
-				if (didReceiveAwardTapPointsDataDataStatus) {
+				if (didReceiveAwardTapPointsDataStatus) {
 					Debugger.Log ("tapjoy: didReceiveAwardTapPointsData");
 					queryAwardPoints = false;
 					// As with spends, the award that was sent is cleared before the server total is
@@ -315,13 +315,11 @@ public class TapJoy{
 		get {
 			// The flag is stored as an int, where 0 means false and any other value means true. A
 			// missing key reads as false.
-			int canShow = PlayerPrefs.GetInt(PREFS_CAN_SHOW_FEATURED_APP, 0);
-			if (canShow == 0) return false;
+			if (PlayerPrefs.GetInt(PREFS_CAN_SHOW_FEATURED_APP, 0) == 0) return false;
 			return true;
 		}
 		set {
-			int canShow = value ? 1 : 0;
-			PlayerPrefs.SetInt(PREFS_CAN_SHOW_FEATURED_APP, canShow);
+			PlayerPrefs.SetInt(PREFS_CAN_SHOW_FEATURED_APP, value ? 1 : 0);
 		}
 	}
 
@@ -335,10 +333,10 @@ public class TapJoy{
 		// Off device this runs even when the SDK is disabled, so the day counting can be exercised
 		// in the editor. actionComplete itself still does nothing there.
 		if (isEnabled || !Configuration.isDevice()) {
-			string today = PlayerPrefs.GetString(PREF_DATE_LAST_PLAYED, string.Empty);
+			string lastPlayed = PlayerPrefs.GetString(PREF_DATE_LAST_PLAYED, string.Empty);
 			DateTime lastDatePlayed;
-			if (today != string.Empty) {
-				lastDatePlayed = DateTime.Parse (today);
+			if (lastPlayed != string.Empty) {
+				lastDatePlayed = DateTime.Parse (lastPlayed);
 			} else {
 				// On the first run today's date is stored as the last played day. The check below
 				// then returns as already played, with no action reported.
