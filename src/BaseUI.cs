@@ -173,24 +173,24 @@ public class BaseUI : MonoBehaviour
         float newWidth = Screen.width;
         float newHeight = Screen.height;
         float aspectRatio = newWidth / newHeight;
-        Vector3 scale = Vector3.zero;
+        Vector3 offset = Vector3.zero;
         if (aspectRatio < nativeResolution.x / nativeResolution.y)
         {
             _guiScaleFactor = Screen.width / nativeResolution.x;
-            scale.y += (Screen.height - nativeResolution.y * guiScaleFactor) * 0.5f;
+            offset.y += (Screen.height - nativeResolution.y * guiScaleFactor) * 0.5f;
         }
         else
         {
             _guiScaleFactor = Screen.height / nativeResolution.y;
-            scale.x += (Screen.width - nativeResolution.x * guiScaleFactor) * 0.5f;
+            offset.x += (Screen.width - nativeResolution.x * guiScaleFactor) * 0.5f;
         }
-        guiMatrix.SetTRS(scale, Quaternion.identity, Vector3.one * guiScaleFactor);
+        guiMatrix.SetTRS(offset, Quaternion.identity, Vector3.one * guiScaleFactor);
         GUI.matrix *= guiMatrix;
     }
 
     public void EndUIResizing()
     {
-        GUI.matrix = (Matrix4x4)(stack[stack.Count - 1]);
+        GUI.matrix = stack[stack.Count - 1];
         stack.RemoveAt(stack.Count - 1);
         _didResizeUI = false;
     }

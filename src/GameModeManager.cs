@@ -66,15 +66,15 @@ public class GameModeManager : MonoBehaviour {
 				// between time_from and time_to; both bounds are exclusive and only the first
 				// config entry is read.
 				case "time_swap":
-					Hashtable timewraps = (Hashtable)assetConfig[0];
+					Hashtable timeSwap = (Hashtable)assetConfig[0];
 					
-					DateTime from = DateTime.Parse((string)timewraps["time_from"]);
-					DateTime to = DateTime.Parse((string)timewraps["time_to"]);
+					DateTime from = DateTime.Parse((string)timeSwap["time_from"]);
+					DateTime to = DateTime.Parse((string)timeSwap["time_to"]);
 					DateTime now = DateTime.Now;
 					// DateTime.Parse uses the device culture, so the configured strings must be in
 					// a format that culture accepts or Start throws here.
 					if(now > from && now < to) {
-						replaceAssetWith = (string)timewraps["asset_name"];
+						replaceAssetWith = (string)timeSwap["asset_name"];
 					}
 				break;
 			}
@@ -118,9 +118,9 @@ public class GameModeManager : MonoBehaviour {
 
 		// The component is fetched as BaseGameUI and cast to GameUI; if the attached UI is a
 		// different subclass the cast throws.
-		GameUI skinGameOverTexture = (GameUI)gameObject.GetComponent(typeof(BaseGameUI));
+		GameUI gameUI = (GameUI)gameObject.GetComponent(typeof(BaseGameUI));
 		
-		skinGameOverTexture.bg_mono = (Texture2D)Resources.Load("Textures/"+skinFolder+"gameover", typeof(Texture2D));
+		gameUI.bg_mono = (Texture2D)Resources.Load("Textures/"+skinFolder+"gameover", typeof(Texture2D));
 		
 		bgMusic = (AudioClip)Resources.Load("Music/"+musicFile, typeof(AudioClip));
 		
@@ -145,8 +145,7 @@ public class GameModeManager : MonoBehaviour {
 		
 		// lightIntensity is stored as a string and parsed with the device culture, so a decimal
 		// separator mismatch throws here.
-		float lightIntensity = float.Parse((string)gameSkin["lightIntensity"]);
-		light.intensity = lightIntensity;
+		light.intensity = float.Parse((string)gameSkin["lightIntensity"]);
 		
 		string particles = (string)gameSkin["particles"];
 		// An empty "particles" string means the skin has no particle emitter, and Update then
@@ -164,13 +163,13 @@ public class GameModeManager : MonoBehaviour {
 			string layerPrefab = (string)layerConfig["prefab"];
 			string layerTex = (string)layerConfig["texture"];
 			
-			Texture2D layerTexTwo = (Texture2D)Resources.Load("Textures/"+skinFolder+layerTex, typeof(Texture2D));
-			int texWidth = layerTexTwo.width;
-			int texHeight = layerTexTwo.height;
+			Texture2D layerTexture = (Texture2D)Resources.Load("Textures/"+skinFolder+layerTex, typeof(Texture2D));
+			int texWidth = layerTexture.width;
+			int texHeight = layerTexture.height;
 			float layerScaleX = float.Parse((string)layerConfig["scalex"]);
 			// Height keeps the texture's aspect ratio from the configured width, e.g. scalex 10
 			// with a 512x256 texture gives 10*256/512 = 5.
-			float layerScaleY = layerScaleX * (float)texHeight / (float)texWidth;
+			float layerScaleY = layerScaleX * texHeight / texWidth;
 			float layerZ = float.Parse((string)layerConfig["z"]);
 			float offsetX = float.Parse((string)layerConfig["offsetx"]);
 			float offsetY = float.Parse((string)layerConfig["offsety"]);
@@ -179,7 +178,7 @@ public class GameModeManager : MonoBehaviour {
 			GameObject layer = (GameObject)Instantiate((GameObject)Resources.Load("Prefabs/"+layerPrefab, typeof(GameObject)));
 			ScrollingPlane layerPlane = (ScrollingPlane)layer.AddComponent(typeof(ScrollingPlane));
 			
-			layerPlane.configure(layerZ,offsetX,offsetY,layerScaleX,layerScaleY,layerTexTwo,scrollSpeed);
+			layerPlane.configure(layerZ,offsetX,offsetY,layerScaleX,layerScaleY,layerTexture,scrollSpeed);
 		}
 		
 	}

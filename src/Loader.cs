@@ -16,9 +16,9 @@ public class Loader : BaseUI {
 	private float minSplashTime = 4f;
 	/// <summary>
 	/// Number of splash images sharing minSplashTime; the second image shows after
-	/// minSplashTime/numSlpash, 2 seconds with these values.
+	/// minSplashTime/numSplash, 2 seconds with these values.
 	/// </summary>
-	private int numSlpash = 2;
+	private int numSplash = 2;
 	
 	public Loader() {}
 	
@@ -53,17 +53,17 @@ public class Loader : BaseUI {
 		} 
 		else
 		{
-			// AJNI interface
+			// AndroidJNI interface
 			AndroidJNI.AttachCurrentThread();
-			IntPtr TargetPlatformClass  = AndroidJNI.FindClass("com/prilefen/Pigrush/TargetPlatform");
-	 		IntPtr packageId = AndroidJNI.GetStaticMethodID ( TargetPlatformClass, "getPackageName", "()Ljava/lang/String;" ); 
-			jvalue[] argas = new jvalue[0];
-			string bundleID = AndroidJNI.CallStaticStringMethod( TargetPlatformClass, packageId, argas );
+			IntPtr targetPlatformClass  = AndroidJNI.FindClass("com/prilefen/Pigrush/TargetPlatform");
+	 		IntPtr getPackageNameMethod = AndroidJNI.GetStaticMethodID ( targetPlatformClass, "getPackageName", "()Ljava/lang/String;" ); 
+			jvalue[] packageNameArgs = new jvalue[0];
+			string bundleID = AndroidJNI.CallStaticStringMethod( targetPlatformClass, getPackageNameMethod, packageNameArgs );
 			Configuration.SetBundleID( bundleID );	
 			
-			IntPtr deviceId = AndroidJNI.GetStaticMethodID ( TargetPlatformClass, "getDeviceId", "()Ljava/lang/String;" );
-			jvalue[] nullargas = new jvalue[0];
-			Configuration.DeviceId = AndroidJNI.CallStaticStringMethod( TargetPlatformClass, deviceId, nullargas );
+			IntPtr getDeviceIdMethod = AndroidJNI.GetStaticMethodID ( targetPlatformClass, "getDeviceId", "()Ljava/lang/String;" );
+			jvalue[] deviceIdArgs = new jvalue[0];
+			Configuration.DeviceId = AndroidJNI.CallStaticStringMethod( targetPlatformClass, getDeviceIdMethod, deviceIdArgs );
 			
 			TapJoy.getInstance().init();
 			HeyzapLib.load();
@@ -138,7 +138,7 @@ public class Loader : BaseUI {
 	public override void OnGUI() {
 		GUI.skin = guiSkin;
 		Texture to_draw = splash;
-		if (currentSplashTime > minSplashTime/numSlpash) {
+		if (currentSplashTime > minSplashTime/numSplash) {
 			to_draw = splash2;
 		}
 		GUI.DrawTexture (new Rect(0, 0, Screen.width, Screen.height), to_draw, ScaleMode.ScaleAndCrop);
@@ -182,8 +182,7 @@ public class Loader : BaseUI {
 			foreach(Hashtable oldStat in oldStats){
 				string oldStatId = (string)oldStat["id"];
 				if(newStatId == oldStatId){
-					object oldStatValue = oldStat["value"];
-					newStat["value"] = oldStatValue;
+					newStat["value"] = oldStat["value"];
 				}
 			}
 			finalStats.Add(newStat);

@@ -42,7 +42,7 @@ public class MainMenuUI : BaseUI
 		heyzap_button = (Texture)Resources.Load(uiAssetsPath + "/heyzap_button");
 		
 		bt_get_hearts3 = (Texture)Resources.Load(uiAssetsPath + "/bt_get_hearts3");
-		heart_icon = (Texture)icon_hearts_frame1;
+		heart_icon = icon_hearts_frame1;
 		
 		versionStyle = Configuration.style_whiteCentered();
 		versionStyle.font = fontTiny;
@@ -138,7 +138,7 @@ public class MainMenuUI : BaseUI
 	{
 		BeginUIResizing();
 
-		int a = 40;
+		int buttonsOffsetY = 40;
 		
 		// The prompt is drawn before the buttons, and the menu buttons stay active under it.
 		if(quitMenu)
@@ -146,7 +146,7 @@ public class MainMenuUI : BaseUI
 			renderQuitMenu();
 		}
 
-		if(GUI.Button(new Rect(62, 15+a, 200, 122), bt_play))
+		if(GUI.Button(new Rect(62, 15+buttonsOffsetY, 200, 122), bt_play))
 		{
 			UIClickManaged(delegate()
 			{
@@ -155,7 +155,7 @@ public class MainMenuUI : BaseUI
 			});
 		}
 		
-		if(GUI.Button(new Rect(263, 15+a, 158, 122), bt_hscore))
+		if(GUI.Button(new Rect(263, 15+buttonsOffsetY, 158, 122), bt_hscore))
 		{
 			UIClickManaged(delegate()
 			{
@@ -170,7 +170,7 @@ public class MainMenuUI : BaseUI
 			});
 		}
 		
-		if(GUI.Button(new Rect(62, 135+a, 208, 97), bt_feedback))
+		if(GUI.Button(new Rect(62, 135+buttonsOffsetY, 208, 97), bt_feedback))
 		{
 			UIClickManaged(delegate()
 			{
@@ -178,7 +178,7 @@ public class MainMenuUI : BaseUI
 			});
 		}
 
-		if(GUI.Button(new Rect(269, 135+a, 167, 97), SoundManager.Instance.isMusicOn? bt_sound : bt_sound_off))
+		if(GUI.Button(new Rect(269, 135+buttonsOffsetY, 167, 97), SoundManager.Instance.isMusicOn? bt_sound : bt_sound_off))
 		{
 			UIClickManaged(delegate()
 			{

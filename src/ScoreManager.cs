@@ -33,7 +33,7 @@ public class ScoreManager : MonoBehaviour {
 	private float specialPointsToAdd;
 	private float specialPointsFrom;
 	private float specialPointsTo;
-	private float smoothVel = .1f;
+	private float lerpProgress = .1f;
 	
 	public static ArrayList scores;
 	 
@@ -55,10 +55,10 @@ public class ScoreManager : MonoBehaviour {
 			currentScore = PositionToScore(target.position.x) + specialPoints;
 			
 			if(addingSpecialPoints) {
-				// Animates toward the target as smoothVel grows by 0.02 per frame from 0.1,
+				// Animates toward the target as lerpProgress grows by 0.02 per frame from 0.1,
 				// reaching it after about 45 frames, then snaps to the exact total.
-				specialPoints = Mathf.RoundToInt(Mathf.Lerp(specialPointsFrom, specialPointsTo, smoothVel));
-				smoothVel += 0.02f;
+				specialPoints = Mathf.RoundToInt(Mathf.Lerp(specialPointsFrom, specialPointsTo, lerpProgress));
+				lerpProgress += 0.02f;
 				if(specialPoints >= specialPointsTo) {
 					specialPoints = Mathf.RoundToInt(specialPointsTo);
 					addingSpecialPoints = false;
@@ -94,9 +94,7 @@ public class ScoreManager : MonoBehaviour {
 	
 	public void resume() {
 		// Shifts the start forward by the paused span so the pause does not count as elapsed time.
-		TimeSpan currentStop = DateTime.Now - stopTime;
-
-		startTime = startTime.Add(currentStop);
+		startTime = startTime.Add(DateTime.Now - stopTime);
 		running = true;
 	}
 	
@@ -108,7 +106,7 @@ public class ScoreManager : MonoBehaviour {
 	public void addSpecialPoints(int value) {
 		specialPointsFrom = specialPoints;
 		specialPointsTo = (addingSpecialPoints ? specialPointsTo : specialPoints) + value;
-		smoothVel = 0.1f;
+		lerpProgress = 0.1f;
 		addingSpecialPoints = true;
 	}
 	
@@ -139,9 +137,9 @@ public class ScoreManager : MonoBehaviour {
 		get {
 			double seconds = getElapsedTimeSecs();
 			// Minutes within the hour and fractional seconds: 125.4 s gives "02:05.4".
-			int s = ((int)seconds%3600)/60;
-			double ms = (seconds % 60);
-			return s.ToString("00") + ":" + ms.ToString("00.0");
+			int minutes = ((int)seconds%3600)/60;
+			double secondsPart = (seconds % 60);
+			return minutes.ToString("00") + ":" + secondsPart.ToString("00.0");
 			
 		}
 	}

@@ -14,7 +14,7 @@ public class SkinSelector : BaseUI {
 	internal Texture txrBtBuy;
 	internal Texture txtBtUnlockNow;
 	internal Texture txtPurchasing;
-	internal Texture txtLoadig;
+	internal Texture txrLoading;
 	
 	public override void LoadTextures() {
 		base.LoadTextures();
@@ -30,7 +30,7 @@ public class SkinSelector : BaseUI {
 		txtBtUnlockNow = (Texture)Resources.Load(uiAssetsPath + "/skinSelectorButtonUnlockNow");
 		
 		txtPurchasing = (Texture)Resources.Load(uiAssetsPath + "/purchasing_txtr");
-		txtLoadig = (Texture)Resources.Load(uiAssetsPath + "/bt_loading");
+		txrLoading = (Texture)Resources.Load(uiAssetsPath + "/bt_loading");
 	}
 	
 	// Background page materials
@@ -264,14 +264,11 @@ public class SkinSelector : BaseUI {
 		
 
 		// Textures
-		Texture txt1 = (Texture2D)Resources.Load("Textures/" + backPage["folder"] + "/cover", typeof(Texture2D));
-		mat1.mainTexture = txt1;
+		mat1.mainTexture = (Texture2D)Resources.Load("Textures/" + backPage["folder"] + "/cover", typeof(Texture2D));
 		p1.renderer.material = mat1;
-		Texture txt2 = (Texture2D)Resources.Load("Textures/" + currentPage["folder"] + "/cover", typeof(Texture2D));
-		mat2.mainTexture = txt2;
+		mat2.mainTexture = (Texture2D)Resources.Load("Textures/" + currentPage["folder"] + "/cover", typeof(Texture2D));
 		p2.renderer.material = mat2;
-		Texture txt3 = (Texture2D)Resources.Load("Textures/" + nextPage["folder"] + "/cover", typeof(Texture2D));
-		mat3.mainTexture = txt3;
+		mat3.mainTexture = (Texture2D)Resources.Load("Textures/" + nextPage["folder"] + "/cover", typeof(Texture2D));
 		p3.renderer.material = mat3;
 		
 		infoText = (string)currentPage["description"];
@@ -283,8 +280,7 @@ public class SkinSelector : BaseUI {
 		themeId = (string)currentPage["id"];
 		
 		// GameMode
-		PigrushMode mode = (PigrushMode) Enum.Parse(typeof(PigrushMode), themeId);
-		GameManager.GameMode = mode;
+		GameManager.GameMode = (PigrushMode) Enum.Parse(typeof(PigrushMode), themeId);
 
 		// Unlocking
 		unlockType = (SkinUnlockableType)Enum.Parse(typeof(SkinUnlockableType), (string)currentPage["unlockable"]);
@@ -341,15 +337,11 @@ public class SkinSelector : BaseUI {
 	}
 	
 	private int getNextIndex () {
-		int nextIndex = (currentPageIndex + 1 < pagesNum) ? currentPageIndex + 1 : 0;
-		
-		return nextIndex;
+		return (currentPageIndex + 1 < pagesNum) ? currentPageIndex + 1 : 0;
 	}
 	
 	private int getBackIndex () {
-		int backIndex = (currentPageIndex - 1 >= 0) ? currentPageIndex - 1 : pagesNum - 1;
-		
-		return backIndex;
+		return (currentPageIndex - 1 >= 0) ? currentPageIndex - 1 : pagesNum - 1;
 	}
 	
 	private void goNext() {
@@ -454,7 +446,7 @@ public class SkinSelector : BaseUI {
 	////////////////////////////////////
 	
 	private void resetLoadingTexture () {
-		loadingTexture = txtLoadig;
+		loadingTexture = txrLoading;
 	}
 	
 	private string getThemeIdFromIAP (string iapid) {

@@ -172,13 +172,13 @@ public class StatsManager : MonoBehaviour {
 	/// Only the values are stored, as a list; each value table must carry its own identity, since
 	/// the keys are dropped.
 	/// </summary>
-	void saveStats (Hashtable instantStats) {
-		ArrayList array = new ArrayList();
-		foreach (string key in instantStats.Keys) {
-				array.Add(instantStats[key]);
+	void saveStats (Hashtable allStats) {
+		ArrayList statValues = new ArrayList();
+		foreach (string key in allStats.Keys) {
+				statValues.Add(allStats[key]);
 			}
 			
-		Configuration.localStats = array;
+		Configuration.localStats = statValues;
 	}
 	
 	/// <summary>
@@ -216,9 +216,9 @@ public class StatsManager : MonoBehaviour {
 	/// <summary>
 	/// Each stat is a Hashtable whose "value" entry parses as an int; a missing key throws.
 	/// </summary>
-	void operate (ref Hashtable instantStats, Stats key, StatOperation operation, int val) {
+	void operate (ref Hashtable allStats, Stats key, StatOperation operation, int val) {
 		
-		Hashtable h = (Hashtable)instantStats[key.ToString()];
+		Hashtable h = (Hashtable)allStats[key.ToString()];
 		int current = int.Parse(h["value"].ToString());
 		
 		switch (operation) {
@@ -249,7 +249,7 @@ public class StatsManager : MonoBehaviour {
 		}
 		
 		h["value"] = current;
-		instantStats[key.ToString()] = h;
+		allStats[key.ToString()] = h;
 	}
 	
 	public void unlockAchievement (string achievementId) {
