@@ -399,7 +399,7 @@ public static class Configuration {
 	}/*statsTemplate*/
 	
 	/**
-	 * Return a HashTable representing the score structure
+	 * Return a Hashtable representing the score structure
 	 */
 	public static Hashtable getScoreItem (int score) {
 		Hashtable item = new Hashtable();
@@ -411,7 +411,7 @@ public static class Configuration {
 	}/*getScoreItem*/
 	
 	/**
-	 * Return a HashTable representing the game stat structure
+	 * Return a Hashtable representing the game stat structure
 	 */
 	public static Hashtable getStatItem(string name, string id, object value, string unit, int index) {
 		Hashtable item = new Hashtable();

@@ -87,7 +87,7 @@ public class Notification : MonoBehaviour
 	/// <summary>
 	/// Stops the tween first so no oncomplete callback fires on a destroyed object.
 	/// </summary>
-	public void destroyInmediate()
+	public void destroyImmediate()
 	{
 		iTween.Stop(this.gameObject);
 		this.destroy();

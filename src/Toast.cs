@@ -111,14 +111,14 @@ public class Toast
 	{
 		if (currentNotification != null)
 		{
-			currentNotification.destroyInmediate();
+			currentNotification.destroyImmediate();
 			currentNotification = null;
 			this.toasting = false;
 		}
 	}
 	
 	/// <summary>
-	/// Queued notifications are destroyed before the current one; destroyInmediate stops tweens, so
+	/// Queued notifications are destroyed before the current one; destroyImmediate stops tweens, so
 	/// no finish callback fires, and destroyCurrent lets the next message show.
 	/// </summary>
 	public void destroyAll() 
@@ -128,7 +128,7 @@ public class Toast
 		{
 			Notification notification = (Notification) this.toastNotifications[0];
 			this.toastNotifications.Remove(notification);
-			notification.destroyInmediate();
+			notification.destroyImmediate();
 		}
 		this.toastNotifications.Clear();
 		this.toastNotifications = new System.Collections.ArrayList();

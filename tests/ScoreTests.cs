@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Game over, high scores, hearts, toasts and touches (jobs 11, 13, 14, 15).</summary>
+/// <summary>Game over, high scores, hearts, toasts and touches.</summary>
 public class ScoreTests
 {
 	/// <summary>Plays a game of the first skin, drops the pig into a ravine and picks game over on the continue screen.</summary>
